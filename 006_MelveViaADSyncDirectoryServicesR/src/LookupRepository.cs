@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.DirectoryServices;
+using System.DirectoryServices.Protocols;
+using System.Linq;
+using MelveVia.ADSync.DirectoryServices.Repositories.Api;
+using MelveVia.Framework.DirectoryServices.Api.Builders;
+using MelveVia.Framework.DirectoryServices.Extensions;
+using MelveVia.Framework.DirectoryServices.Factories;
+using MelveVia.Framework.DirectoryServices.Repositories;
+using SearchScope = System.DirectoryServices.SearchScope;
+
+namespace MelveVia.ADSync.DirectoryServices.Repositories
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.Versioning;
+
+    /// <summary>
+    /// Each method here starts by clearing the shared Query builder, so terms from one call never
+    /// carry into the next.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    [SupportedOSPlatform("windows")]
+    internal class LookupRepository : DirectoryRepositoryBase, ILookupRepository
+    {
+        public LookupRepository(
+            IDirectoryEntryFactory directoryEntryFactory, 
+            ILdapConnectionFactory ldapConnectionFactory, 
+            ILdapQueryBuilder queryBuilder,
+            IDirectoryContextFactory directoryContextFactory)
+            : base(directoryEntryFactory, ldapConnectionFactory, queryBuilder, directoryContextFactory)
+        {
+        }
+
+        public IList<IDictionary<string, string[]>> LookupMany(
+            string searchBase, 
+            string classField, 
+            string classValue, 
+            string idField, 
+            params string[] idValue)
+        {
+            Query.Clear();
+
+            Query.Equal(classField, idField);
+
+            return Query.Execute(
+                searchBase,
+                idValue.Union(new []{classField, classValue}).ToArray(),
+                SearchScope.Subtree,
+                false);
+        }
+
+        /// <summary>
+        /// This is an iterator, so nothing runs until the caller enumerates. The Query.Clear and
+        /// the search happen at that point, and any call that rebuilds Query in the meantime
+        /// affects it.
+        /// </summary>
+        public  IEnumerable<IDictionary<string, string[]>> Lookup(
+            string searchBase, 
+            string classField, 
+            string classValue, 
+            string idField, 
+            params string[] idValue)
+        {
+            Query.Clear();
+
+            Query.Equal(classField, idField);
+
+            // The attributes requested are the params values plus classField and classValue. Union
+            // drops duplicates.
+            var results =
+                Query.ExecuteEntries(searchBase, 
+                    idValue.Union(new []{classField, classValue}).ToArray(),
+                    SearchScope.Subtree,
+                    false);
+
+            var attributes = idValue.Union(new []{classField, classValue}).ToArray();
+            foreach (SearchResult result in results)
+            {
+                yield return result.ToDictionary(attributes);
+                
+            }
+
+        }
+
+        public void DeleteValues(string idField, IEnumerable<string> idValues)
+        {
+            var deleteIdField = idField;
+
+            // Sends one ModifyRequest per value, all in a single Send call. Each request deletes
+            // every value of deleteIdField on that entry.
+            Send(
+                idValues.Select(
+                    idValue => new ModifyRequest(idValue , DirectoryAttributeOperation.Delete, deleteIdField))
+                .Cast<DirectoryRequest>()
+                .ToArray());
+        }
+
+        public void AddValues(string distinguishedName, ICollection<KeyValuePair<string, string>> attributes)
+        {
+            // Builds one Add request per pair, and all of them go out in one Send.
+            var requests = new List<DirectoryRequest>();
+
+            foreach (var attribute in attributes)
+            {
+                requests.Add(new ModifyRequest(attribute.Key , DirectoryAttributeOperation.Add, distinguishedName, attribute.Value));
+            }
+
+            Send(requests.ToArray());
+        }
+        
+    }
+}

@@ -1,0 +1,35 @@
+using MelveVia.ADSync.Api.Models.Fields;
+using MelveVia.ADSync.Api.Models.Mappings;
+using MelveVia.ADSync.Api.Values;
+using MelveVia.Framework.Extensions;
+
+namespace MelveVia.ADSync.Manage.Extensions
+{
+  internal static class VelocityMappingExtensions
+  {
+    internal static MappingFieldBase<GroupField> CreateGroupLookupMappingField(this VelocityMapping velocityMapping)
+    {
+      var groupLookupMappingField = new LookupMappingField<GroupField>
+      {
+        Field = velocityMapping.Name.UpperCaseFirstLetter().ToEnum<GroupField>(),
+        Template = velocityMapping.Template,
+        TrimWhitespace = velocityMapping.TrimWhiteSpace,
+        EmptyAllowed = velocityMapping.EmptyAllowed
+      };
+
+      return groupLookupMappingField;
+    }
+
+    internal static MappingFieldBase<GroupField> CreateMemberLookupMappingField(this VelocityMapping velocityMapping)
+    {
+      var groupLookupMappingField = new MemberLookupMappingField {
+        Field = velocityMapping.Name.UpperCaseFirstLetter().ToEnum<GroupField>(),
+        Template = velocityMapping.Template,
+        TrimWhitespace = velocityMapping.TrimWhiteSpace,
+        EmptyAllowed = velocityMapping.EmptyAllowed
+      };
+
+      return groupLookupMappingField;
+    }
+  }
+}

@@ -1,0 +1,37 @@
+using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace MelveVia.ADSync.Manage.Helpers
+{
+  internal static class XmlSerializerHelper
+  {
+    public static string Serialize<T>(T value)
+    {
+      var namespaces = new XmlSerializerNamespaces();
+      namespaces.Add(string.Empty, string.Empty);
+
+      var xmlSerializer = new XmlSerializer(typeof(T));
+      using var stringWriter = new MemoryStream();
+      using var xmlWriter = new XmlTextWriter(stringWriter, Encoding.UTF8);
+
+      xmlSerializer.Serialize(xmlWriter, value, namespaces);
+      stringWriter.Flush();
+      stringWriter.Position = 0;
+
+      using var streamReader = new StreamReader(stringWriter);
+      return streamReader.ReadToEnd();
+    }
+
+    public static T Deserialize<T>(string xml)
+    {
+      var namespaces = new XmlSerializerNamespaces();
+      namespaces.Add(string.Empty, string.Empty);
+
+      var xmlSerializer = new XmlSerializer(typeof(T));
+      var reader = new XmlTextReader(new StringReader(xml)) { DtdProcessing = DtdProcessing.Prohibit };
+      return (T)xmlSerializer.Deserialize(reader);
+    }
+  }
+}

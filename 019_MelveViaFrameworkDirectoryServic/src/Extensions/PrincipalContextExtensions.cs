@@ -1,0 +1,16 @@
+using System.DirectoryServices.AccountManagement;
+using System.Runtime.Versioning;
+
+namespace MelveVia.Framework.DirectoryServices.Extensions
+{
+    public static class PrincipalContextExtensions
+    {
+        [SupportedOSPlatform("windows")]
+        [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
+        public static void UpdateUnicodePasswordByDn(this PrincipalContext context, string dn, string password)
+        {
+            using var up = UserPrincipal.FindByIdentity(context, IdentityType.DistinguishedName, dn);
+            up.SetPassword(password);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.DirectoryServices.ActiveDirectory;
+using System.Runtime.Versioning;
+using MelveVia.Framework.DirectoryServices.Api.Models;
+using MelveVia.Framework.DirectoryServices.Api.Values;
+using MelveVia.Framework.DirectoryServices.Extensions;
+
+namespace MelveVia.Framework.DirectoryServices.Factories
+{
+    [SupportedOSPlatform("windows")]
+    internal class DirectoryContextFactory : IDirectoryContextFactory
+    {
+        /// <summary>
+        /// Credentials targets one server at host:port with the domain-qualified user. CurrentUser
+        /// and any unlisted mode target the forest as the process identity. BindUser targets the
+        /// forest with the plain user name.
+        /// </summary>
+        public DirectoryContext CreateContext(DirectoryServicesHost host)
+        {
+            var context = host.AuthenticationMode switch
+            {
+                DirectoryServicesAuthenticationMode.Credentials => new DirectoryContext(
+                    DirectoryContextType.DirectoryServer, $"{host.HostName}:{host.Port}", host.GetUserWithDomain(),
+                    host.Password),
+                DirectoryServicesAuthenticationMode.CurrentUser => new DirectoryContext(
+                    DirectoryContextType.Forest),
+                DirectoryServicesAuthenticationMode.BindUser => new DirectoryContext(DirectoryContextType.Forest,
+                    host.User, host.Password),
+                _ => new DirectoryContext(DirectoryContextType.Forest)
+            };
+
+            return context;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.DirectoryServices;
+using System.DirectoryServices.ActiveDirectory;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Runtime.Versioning;
+using MelveVia.Framework.DirectoryServices.Builders;
+
+namespace MelveVia.Framework.DirectoryServices.Helpers
+{
+    [ExcludeFromCodeCoverage]
+    internal static class DirectoryEntryHelper
+    {
+        [SupportedOSPlatform("windows")]
+        internal static DirectoryEntry GetParent(DirectoryEntry entry, string dn, bool create = false)
+        {
+            var root = entry;
+            while (!root.Name.StartsWith("DC="))
+            {
+                root = root.Parent;
+            }
+
+            var queryBuilder = new LdapQueryBuilder();
+            queryBuilder.Clear();
+            queryBuilder.Equal("distinguishedName", dn);
+            using var searcher = new DirectorySearcher(root, queryBuilder.ToString(), new []{"distinguishedName"});
+            searcher.CacheResults = false;
+            searcher.SearchScope = SearchScope.Subtree;
+            searcher.Tombstone = false;
+            searcher.PageSize = 1;
+            var result = searcher.FindAll();
+            if (result.Count > 0)
+            {
+                return result[0].GetDirectoryEntry();
+            }
+
+            if (!create)
+            {
+                throw new ActiveDirectoryObjectNotFoundException($"Directory entry not found: {dn}");
+            }
+
+            // For example, "OU=A,DC=x,DC=y" gives type "container", parent "DC=x,DC=y" and name
+            // "OU=A". Only a DC= first component becomes domainDNS.
+            string type = dn.Substring(0, dn.IndexOf('=')).ToUpper() == "DC" ? "domainDNS" : "container";
+            DirectoryEntry parent = GetParent(entry, String.Join(",", dn.Split(',').Skip(1)), true);
+            string name = dn.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).First();
+            var createdEntry = parent.Children.Add(name, type);
+            createdEntry.CommitChanges();
+            return createdEntry;
+
+        }
+        
+    }
+}
