@@ -1,0 +1,13 @@
+using MelveVia.Framework.Conversion.Country.Extensions;
+using MelveVia.Framework.Log.Extensions;
+using Serilog;
+
+Log.Logger = new LoggerConfiguration().WriteTo.Console().CreateLogger();
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Services
+    .AddSerilog()
+    .AddCountryConversion();
+
+var app = builder.Build();
+app.Run();

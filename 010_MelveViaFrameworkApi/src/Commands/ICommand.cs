@@ -1,0 +1,10 @@
+namespace MelveVia.Framework.Api.Commands
+{
+    public interface ICommand
+    {
+    }
+
+    public interface ICommandResult
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelveVia.Framework.Api.Queries
+{
+    public interface IQuery
+    {
+    }
+
+    public interface IQueryResult
+    {
+    }
+}

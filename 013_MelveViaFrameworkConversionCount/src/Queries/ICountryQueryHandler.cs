@@ -1,0 +1,8 @@
+using MelveVia.Framework.Api.Queries;
+
+namespace MelveVia.Framework.Conversion.Country.Api.Queries
+{
+    public interface ICountryQueryHandler : IQueryHandler<CountryQuery, CountryQueryResult>
+    {
+    }
+}

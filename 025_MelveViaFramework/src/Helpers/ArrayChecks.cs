@@ -1,0 +1,6 @@
+namespace MelveVia.Framework.Helpers;
+
+public static class ArrayChecks
+{
+    public static bool HasItems<T>(IEnumerable<T> source) => source != null && source.Any();
+}
