@@ -1,5 +1,6 @@
 using MelveVia.Framework.Conversion.Country.Extensions;
 using MelveVia.Framework.Log.Extensions;
+using MelveVia.Framework.Templating;
 using Serilog;
 
 Log.Logger = new LoggerConfiguration().WriteTo.Console().CreateLogger();
@@ -7,7 +8,8 @@ Log.Logger = new LoggerConfiguration().WriteTo.Console().CreateLogger();
 var builder = WebApplication.CreateBuilder(args);
 builder.Services
     .AddSerilog()
-    .AddCountryConversion();
+    .AddCountryConversion()
+    .AddTemplating();
 
 var app = builder.Build();
 app.Run();

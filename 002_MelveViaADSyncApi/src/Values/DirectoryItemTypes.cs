@@ -66,6 +66,14 @@ namespace MelveVia.ADSync.Api.Values
         /// objectClass value(s) for representing a system container
         /// </summary>
         [Description("*")]
-        System = 256
+        System = 256,
+        [Description("contact")]
+        Contact = 512,
+        [Description("domainDNS")]
+        DomainDns = 1024,
+        [Description("foreignSecurityPrincipal")]
+        ForeignSecurityPrincipal = 2048,
+        [Description("*")]
+        Other = 4096
     }
 }

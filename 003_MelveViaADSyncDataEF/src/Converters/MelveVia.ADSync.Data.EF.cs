@@ -126,8 +126,8 @@ namespace MelveVia.ADSync.Data.EF.Converters
         {
             // This compares exact types, so a subclass of UserField or GroupField maps to Unknown.
             if (source == typeof(UserField))
-                return ChangeType.UserChange;
-            return source == typeof(GroupField) ? ChangeType.GroupChange : ChangeType.Unknown;
+                return ChangeType.User;
+            return source == typeof(GroupField) ? ChangeType.Group : ChangeType.NotSpecified;
         }
     }
 }

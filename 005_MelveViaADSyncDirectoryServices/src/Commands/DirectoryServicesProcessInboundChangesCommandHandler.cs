@@ -88,7 +88,7 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
             command.Changes.Where(change => !result.ObjectChangeResults.Any(r
 
                     => r.Identifier.Equals(change.ObjectIdentifier) &&
-                       r.Status == ObjectChangeStatus.Failed
+                       r.Status == ObjectChangeStatus.Failure
                 )
             )
                 .ToArray();

@@ -115,7 +115,7 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
                         var change = new ChangeEnvelope<T>()
                         {
                             ObjectIdentifier = new ObjectIdentifier(identifier, guid, sid, ssid),
-                            ActionType = command.Deleted ? ChangeActionType.Delete : ChangeActionType.Modify,
+                            ActionType = command.Deleted ? ChangeActionType.Deletion : ChangeActionType.Update,
                             Envelopes = GetChangeValueEnvelopes(command, e)
                         };
 
@@ -179,7 +179,7 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
         private IDictionary<T, ChangeValueEnvelope> GetChangeValueEnvelopes(UpdateOutboundResultCommand<T> command, IDictionary<string, string[]> entry)
         {
             return RetryExecuter.Execute(() => command.MappingFields
-                        .Where(m => m.MappingType != MappingType.NoMap)
+                        .Where(m => m.MappingType != MappingType.NotSpecified)
                         .ToDictionary(
                             m => m.Field,
                             m => _mapper.Map<ChangeValueEnvelope>(new OutboundMappingContext<T>()

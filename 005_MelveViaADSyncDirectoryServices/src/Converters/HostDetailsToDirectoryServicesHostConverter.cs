@@ -30,7 +30,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
             result.User = source.Domain.User;
             // The authentication mode is Basic when Domain is null; otherwise the domain's mode is
             // converted through ToEnum.
-            result.AuthenticationMode = source.Domain == null ? DirectoryServicesAuthenticationMode.Basic : source.Domain.AuthenticationMode.ToEnum<DomainAuthenticationMode, DirectoryServicesAuthenticationMode>();
+            result.AuthenticationMode = source.Domain == null ? DirectoryServicesAuthenticationMode.Manual : source.Domain.AuthenticationMode.ToEnum<DomainAuthenticationMode, DirectoryServicesAuthenticationMode>();
             result.UseSsl = source.UseSsl;
 
             return result;

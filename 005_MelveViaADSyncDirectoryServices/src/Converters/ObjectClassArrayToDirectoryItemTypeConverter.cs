@@ -33,7 +33,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
 
             if (source.Contains("organizationalUnit", StringComparer.InvariantCultureIgnoreCase))
             {
-                return DirectoryItemTypes.OrganizationalUnit;
+                return DirectoryItemTypes.OrganisationalUnit;
             }
 
             if (source.Contains("contact", StringComparer.InvariantCultureIgnoreCase))

@@ -22,11 +22,11 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
 
             switch (context.Filter.Domain.AccountNameGeneration.Type)
             {
-                case AccountNameGenerationType.Truncated:
+                case AccountNameGenerationType.Truncate:
                     accountNameMapper = new AccountNameMappingContext<TruncatedAccountNameGeneration>();
                     break;
 
-                case AccountNameGenerationType.TruncatedDelimited:
+                case AccountNameGenerationType.TruncateDelimited:
                     accountNameMapper = new AccountNameMappingContext<TruncatedDelimitedAccountNameGeneration>();
                     break;
                 default:

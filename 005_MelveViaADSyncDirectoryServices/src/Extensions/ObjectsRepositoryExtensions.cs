@@ -30,7 +30,7 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
             }
             else
             {
-                if (change.ActionType != Api.Values.ChangeActionType.Create)
+                if (change.ActionType != Api.Values.ChangeActionType.Creation)
                 {
                     logger.Warning("Previous Partition did not contain previous distinguished name {DistinguishedName}", change.ObjectIdentifier.DistinguishedName);
                     throw new ObjectNotFoundException(change.ObjectIdentifier);

@@ -11,7 +11,7 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
         /// </summary>
         public static bool ShouldApply(this VelocityMapping source, ChangeActionType actionType)
         {
-            if ((source.OnCreate && actionType == ChangeActionType.Create) ||
+            if ((source.OnCreate && actionType == ChangeActionType.Creation) ||
                 (source.OnMove && actionType == ChangeActionType.Move) ||
                 (source.OnPassword && actionType == ChangeActionType.Password) ||
                 (source.OnRename && actionType == ChangeActionType.Rename) ||

@@ -109,7 +109,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                             ActionType = rename.ActionType,
                             Identifier = rename.ObjectIdentifier,
                             OldIdentifier = rename.OldObjectIdentifier,
-                            Status = ObjectChangeStatus.Fail,
+                            Status = ObjectChangeStatus.Failure,
                             Exception = e
                         });
                     }
@@ -179,7 +179,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                             ActionType = move.ActionType,
                             Identifier = move.ObjectIdentifier,
                             OldIdentifier = move.OldObjectIdentifier,
-                            Status = ObjectChangeStatus.Fail,
+                            Status = ObjectChangeStatus.Failure,
                             Exception = e
                         });
                     }
@@ -362,7 +362,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
         {
             var processedChanges = new List<ObjectChangeResult>();
 
-            foreach (var user in changeList.Where(x => x.ActionType == ChangeActionType.Delete).ToArray())
+            foreach (var user in changeList.Where(x => x.ActionType == ChangeActionType.Deletion).ToArray())
             {
                 var objectIdentifier = user.ObjectIdentifier;
 
@@ -394,7 +394,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                         ActionType = user.ActionType,
                         Identifier = user.ObjectIdentifier,
                         OldIdentifier = user.OldObjectIdentifier,
-                        Status = ObjectChangeStatus.Fail,
+                        Status = ObjectChangeStatus.Failure,
                         Exception = e
                     });
                 }
@@ -481,7 +481,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                             ActionType = item.ActionType,
                             Identifier = item.ObjectIdentifier,
                             OldIdentifier = item.OldObjectIdentifier,
-                            Status = ObjectChangeStatus.Fail,
+                            Status = ObjectChangeStatus.Failure,
                             Exception = e
                         });
                     }
@@ -499,7 +499,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                     ActionType = item.ActionType,
                     Identifier = item.ObjectIdentifier,
                     OldIdentifier = item.OldObjectIdentifier,
-                    Status = ObjectChangeStatus.Fail,
+                    Status = ObjectChangeStatus.Failure,
                     Exception = e
                 }));
             }

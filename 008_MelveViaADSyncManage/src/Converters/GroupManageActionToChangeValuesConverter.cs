@@ -29,12 +29,12 @@ namespace MelveVia.ADSync.Manage.Converters
 
             if(source.MemberIdentifier is not null && source.Type == ManageActionType.GroupMemberAdd)
             {
-                values.Add(GroupField.Member, new MemberChangeValue(ObjectIdentifierFactory.Create(source.MemberIdentifier))) ;
+                values.Add(GroupField.MemberAdd, new MemberChangeValue(ObjectIdentifierFactory.Create(source.MemberIdentifier))) ;
             }
 
             if (source.MemberIdentifier is not null && source.Type == ManageActionType.GroupMemberRemove)
             {
-                values.Add(GroupField.NonMember, new MemberChangeValue(ObjectIdentifierFactory.Create(source.MemberIdentifier)));
+                values.Add(GroupField.MemberRemove, new MemberChangeValue(ObjectIdentifierFactory.Create(source.MemberIdentifier)));
             }
 
             return values;

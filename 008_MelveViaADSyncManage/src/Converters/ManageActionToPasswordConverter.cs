@@ -29,7 +29,7 @@ namespace MelveVia.ADSync.Manage.Converters
             {
                 if (source.User!.Passwords!.TryGetFirst(sv => sv.Type == Constants.SHA1, out var pwd))
                 {
-                    result.Type = PasswordType.Hash;
+                    result.Type = PasswordType.Sha1;
                     result.Value = "{SHA}" + pwd.Value;
                 }
                 else
@@ -43,7 +43,7 @@ namespace MelveVia.ADSync.Manage.Converters
                         var hashSHA = SHA.ComputeHash(Encoding.Unicode.GetBytes(decAES!));
 
                         var pwdString = System.Convert.ToBase64String(hashSHA);
-                        result.Type = PasswordType.Hash;
+                        result.Type = PasswordType.Sha1;
                         result.Value = "{SHA}" + pwdString;
                     }
                     else
@@ -58,7 +58,7 @@ namespace MelveVia.ADSync.Manage.Converters
                 if (source.User!.Passwords!.TryGetFirst(sv => sv.Type == Constants.USER_PASSWORD, out var pwd))
                 {
                     var decAES = pwd.Value.DecryptAes(_options.Value.Manage.SharedSecret!);
-                    result.Type = PasswordType.Cleartext;
+                    result.Type = PasswordType.Unicode;
                     result.Value = decAES;
                 }
                 else

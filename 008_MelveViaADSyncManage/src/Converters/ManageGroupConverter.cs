@@ -52,7 +52,7 @@ namespace MelveVia.ADSync.Manage.Converters
         private IEnumerable<ManageMember> ExtractMembers(ChangeEnvelope<GroupField> envelope)
         {
             var members = new List<ManageMember>();
-            if (envelope.Envelopes.TryGetValue(GroupField.Members, out var changeValueEnvelope) &&
+            if (envelope.Envelopes.TryGetValue(GroupField.MemberName, out var changeValueEnvelope) &&
                 changeValueEnvelope.ChangeValue is MemberLookupChangeValue lookupChangeValue)
             {
                 foreach (var item in lookupChangeValue.Items)
@@ -66,7 +66,7 @@ namespace MelveVia.ADSync.Manage.Converters
                         EmailAddress = item.EmailAddress,
                         UserPrincipleName = item.UserPrincipleName,
                         MemberObjectSid = _mapper.Map<ObjectSidString>(item.ObjectSid).Value,
-                        Values = item.Values.Select(x => new ManageEncryptedNameValuePair { Name = GroupField.Members.ToString(), Value = x }).ToList()
+                        Values = item.Values.Select(x => new ManageEncryptedNameValuePair { Name = GroupField.MemberName.ToString(), Value = x }).ToList()
                     });
                 }
             }

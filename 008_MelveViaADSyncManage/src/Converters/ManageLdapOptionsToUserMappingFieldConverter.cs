@@ -30,7 +30,7 @@ namespace MelveVia.ADSync.Manage.Converters
 
             addressListResult.Add(new VelocityMappingField<UserField>
             {
-                Field = UserField.AddressList,
+                Field = UserField.Velocity,
                 Mappings = source.Attributes.Where(x => x.Name != name).ToList()
             });
 

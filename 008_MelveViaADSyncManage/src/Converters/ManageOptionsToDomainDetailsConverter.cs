@@ -35,7 +35,7 @@ namespace MelveVia.ADSync.Manage.Converters
 
                 result.User = source.Ldap.User;
                 result.Domain = source.Ldap.Domain;
-                result.AuthenticationMode = DomainAuthenticationMode.Basic;
+                result.AuthenticationMode = DomainAuthenticationMode.Manual;
                 result.Password = source.Ldap.LdapPassword;
                 result.Name = source.Ldap.LdapServer;
                 result.Base = source.Ldap.LdapRootDn;
@@ -72,7 +72,7 @@ namespace MelveVia.ADSync.Manage.Converters
                             new VelocityMappingField<UserField>
                             {
                                 Mappings = source.Ldap.Attributes?.ToList() ?? new System.Collections.Generic.List<Api.Models.Mappings.VelocityMapping>(),
-                                Field = UserField.AddressList
+                                Field = UserField.Velocity
                             }
                         }
                     }
@@ -88,7 +88,7 @@ namespace MelveVia.ADSync.Manage.Converters
                         new VelocityMappingField<GroupField>
                         {
                             Mappings = source.Ldap.GroupAttributes?.ToList() ?? new System.Collections.Generic.List<Api.Models.Mappings.VelocityMapping>(),
-                            Field = GroupField.Name
+                            Field = GroupField.Velocity
                         }
                     })
 	                .Union(new[]
@@ -97,11 +97,11 @@ namespace MelveVia.ADSync.Manage.Converters
 		                {
 			                // Members and Owners fields are always added, whatever the
 			                // configuration.
-			                Field = GroupField.Members
+			                Field = GroupField.MemberAdd
 		                },
 		                new MemberMappingField
 		                {
-			                Field = GroupField.Owners
+			                Field = GroupField.MemberRemove
 		                }
 	                });
 

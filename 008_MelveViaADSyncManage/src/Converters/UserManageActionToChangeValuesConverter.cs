@@ -39,7 +39,7 @@ namespace MelveVia.ADSync.Manage.Converters
             var velocityItems = _mapper.Map<List<VelocityItem>>(source.User).ToArray();
             // The action type is trimmed by four characters the same way as in the change
             // converter.
-            changeValues.Add(UserField.VelocityItems, new VelocityChangeValue(velocityItems, source.Type.ToString()[4..].ToEnum<ChangeActionType>()));
+            changeValues.Add(UserField.Velocity, new VelocityChangeValue(velocityItems, source.Type.ToString()[4..].ToEnum<ChangeActionType>()));
 
             return changeValues;
         }

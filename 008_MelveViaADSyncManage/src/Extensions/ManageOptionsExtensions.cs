@@ -14,9 +14,9 @@ namespace MelveVia.ADSync.Manage.Extensions
         {        
             return manageOptions.AccountName.GenerationType switch
             {
-                AccountNameGenerationType.Truncated =>
+                AccountNameGenerationType.Truncate =>
                     new TruncatedAccountNameGeneration(),
-                AccountNameGenerationType.TruncatedDelimited => 
+                AccountNameGenerationType.TruncateDelimited => 
                     new TruncatedDelimitedAccountNameGeneration {Delimiter = manageOptions.AccountName.Delimiter, MaxIndex = manageOptions.AccountName.MaxIndex},
                 _ => 
                     new ShortAccountNameGeneration(),

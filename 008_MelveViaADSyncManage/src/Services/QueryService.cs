@@ -102,7 +102,7 @@ namespace MelveVia.ADSync.Manage.Services
             _bookmarks = new Dictionary<ChangeType, Dictionary<int, string>>
             {
                 {
-                    ChangeType.Delta,
+                    ChangeType.Group,
                     domains.SelectMany(schema => schema.GroupFilters.Select(f => f))
                         .ToDictionary(_ => _.FilterId, v => manageAction.DeltaBookmark.HasValue ? manageAction.DeltaBookmark.ToString() : v.SeedBookmark)
                 }

@@ -19,8 +19,8 @@ namespace MelveVia.Framework.DirectoryServices.Extensions
         {
             return host.AuthenticationMode switch
             {
-                Values.DirectoryServicesAuthenticationMode.Basic => new PrincipalContext(ContextType.Domain, host.HostName, container, ContextOptions.Negotiate, host.User, host.Password),
-                Values.DirectoryServicesAuthenticationMode.Kerberos => new PrincipalContext(ContextType.Domain, host.Domain, container, ContextOptions.Negotiate, host.User, host.Password),
+                Values.DirectoryServicesAuthenticationMode.Manual => new PrincipalContext(ContextType.Domain, host.HostName, container, ContextOptions.Negotiate, host.User, host.Password),
+                Values.DirectoryServicesAuthenticationMode.Password => new PrincipalContext(ContextType.Domain, host.Domain, container, ContextOptions.Negotiate, host.User, host.Password),
                 _ => new PrincipalContext(ContextType.Domain, host.Domain, container)
             };
         }

@@ -18,12 +18,12 @@ namespace MelveVia.Framework.DirectoryServices.Factories
         {
             var context = host.AuthenticationMode switch
             {
-                DirectoryServicesAuthenticationMode.Credentials => new DirectoryContext(
+                DirectoryServicesAuthenticationMode.Manual => new DirectoryContext(
                     DirectoryContextType.DirectoryServer, $"{host.HostName}:{host.Port}", host.GetUserWithDomain(),
                     host.Password),
-                DirectoryServicesAuthenticationMode.CurrentUser => new DirectoryContext(
+                DirectoryServicesAuthenticationMode.Windows => new DirectoryContext(
                     DirectoryContextType.Forest),
-                DirectoryServicesAuthenticationMode.BindUser => new DirectoryContext(DirectoryContextType.Forest,
+                DirectoryServicesAuthenticationMode.Password => new DirectoryContext(DirectoryContextType.Forest,
                     host.User, host.Password),
                 _ => new DirectoryContext(DirectoryContextType.Forest)
             };

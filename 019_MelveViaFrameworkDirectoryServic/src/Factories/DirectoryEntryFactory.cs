@@ -19,8 +19,8 @@ namespace MelveVia.Framework.DirectoryServices.Factories
             DirectoryEntry entry = new DirectoryEntry();
             switch (host.AuthenticationMode)
             {
-                case DirectoryServicesAuthenticationMode.Default:
-                case DirectoryServicesAuthenticationMode.Credentials:
+                case DirectoryServicesAuthenticationMode.NotSpecified:
+                case DirectoryServicesAuthenticationMode.Manual:
                     string bindUri = searchBase.IsNotNullOrEmpty()
                         ? $"/{searchBase}"
                         : "";
@@ -28,12 +28,12 @@ namespace MelveVia.Framework.DirectoryServices.Factories
                         host.GetUserWithDomain(),
                         host.Password);
                     break;
-                case DirectoryServicesAuthenticationMode.CurrentUser:
+                case DirectoryServicesAuthenticationMode.Windows:
                     entry = searchBase.IsNotNullOrEmpty()
                         ? new DirectoryEntry("LDAP://" + searchBase)
                         : new DirectoryEntry("LDAP://RootDSE");
                     break;
-                case DirectoryServicesAuthenticationMode.BindUser:
+                case DirectoryServicesAuthenticationMode.Password:
                     entry = searchBase.IsNotNullOrEmpty()
                         ? new DirectoryEntry("LDAP://" + searchBase,
                             host.GetUserWithDomain(), host.Password)

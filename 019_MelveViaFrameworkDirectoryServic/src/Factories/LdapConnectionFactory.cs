@@ -20,19 +20,19 @@ namespace MelveVia.Framework.DirectoryServices.Factories
             NetworkCredential? credential = null;
             switch (host.AuthenticationMode)
             {
-                case DirectoryServicesAuthenticationMode.Default:
-                case DirectoryServicesAuthenticationMode.Credentials:
+                case DirectoryServicesAuthenticationMode.NotSpecified:
+                case DirectoryServicesAuthenticationMode.Manual:
                     ldap = new LdapDirectoryIdentifier(host.HostName, host.Port);
                     credential = new NetworkCredential(host.User, host.Password, host.Domain);
                     break;
-                case DirectoryServicesAuthenticationMode.CurrentUser:
+                case DirectoryServicesAuthenticationMode.Windows:
                     ldap = new LdapDirectoryIdentifier($"{host.Port}");
                     credential =
                         CredentialCache.DefaultCredentials.GetCredential(
                             new Uri($"LDAP://{host.Port}"),
                             "LDAP");
                     break;
-                case DirectoryServicesAuthenticationMode.BindUser:
+                case DirectoryServicesAuthenticationMode.Password:
                     ldap = new LdapDirectoryIdentifier($"{host.Port}");
                     credential = new NetworkCredential(host.User, host.Password, host.Domain);
                     break;

@@ -81,7 +81,7 @@ namespace MelveVia.ADSync.Manage.Strategies.Inbound
                     // Only group results are inspected; indexing by ChangeType.Group throws if the
                     // handler returns no group entry, which the catch turns into a 500 with the
                     // exception message.
-                    var failures = result.ObjectChangeResults[ChangeType.Group].Where(or => or.Status == ObjectChangeStatus.Failed).ToArray();
+                    var failures = result.ObjectChangeResults[ChangeType.Group].Where(or => or.Status == ObjectChangeStatus.Failure).ToArray();
                     // Success means no failed entry, so skipped or empty results still count as
                     // 200.
                     if (!failures.Any())

@@ -71,7 +71,7 @@ namespace MelveVia.ADSync.Manage.Strategies.Inbound
                 {
                     // Indexing by ChangeType.User throws if the handler returns no user entry,
                     // which the catch reports as a 500 with the exception message.
-                    var failures = result.ObjectChangeResults[ChangeType.User].Where(or => or.Status == ObjectChangeStatus.Failed).ToArray();
+                    var failures = result.ObjectChangeResults[ChangeType.User].Where(or => or.Status == ObjectChangeStatus.Failure).ToArray();
                     // Any non-failed outcome, including an empty result list, is reported as 200.
                     if (!failures.Any())
                     {

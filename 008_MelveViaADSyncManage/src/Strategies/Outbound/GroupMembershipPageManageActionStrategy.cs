@@ -53,7 +53,7 @@ namespace MelveVia.ADSync.Manage.Strategies.Outbound
                 // The result object itself is passed in, so the queue service can set more fields
                 // on it than Members alone.
                 result.Members = await manageQueueService.GetObjectsFromQueueAsync<ManageMember>(
-                    QueueRecordType.GroupMemberObject, result.ExecutionId ?? Guid.Empty, action, result);
+                    QueueRecordType.GroupMembership, result.ExecutionId ?? Guid.Empty, action, result);
 
                 WriteTimeToDebugConsole.WriteTimeToConsole("      - Fetch & Generate member complete", false);
                 result.Code = 200;

@@ -145,7 +145,7 @@ namespace MelveVia.ADSync.Manage.Strategies.Outbound
       {
         ExecutionId = executionId,
         Object = x,
-        RecordType = QueueRecordType.Member,
+        RecordType = QueueRecordType.GroupMembership,
       }) ) );
 
       // All records go in one call, so the queue is filled before the first page is read.
@@ -175,7 +175,7 @@ namespace MelveVia.ADSync.Manage.Strategies.Outbound
           response = await queryService.Query<GroupField>(
             domains.ToArray(),
             serviceScope,
-            ChangeType.Add // Only Process Adds
+            ChangeType.Group // Only Process Adds
           );
         }
 

@@ -43,7 +43,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
         {
             switch (context.MappingField.Field)
             {
-                case GroupField.AddMember:
+                case GroupField.MemberAdd:
                     // The member DN is resolved through the facade from the filter and the
                     // change's member identifier before the entry is touched.
                     var fieldFrom = scopedFacade.Objects.GetMemberDn(context.Filter, context.Change.MemberIdentifier);
@@ -58,7 +58,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
 
                     break;
 
-                case GroupField.RemoveMember:
+                case GroupField.MemberRemove:
                     var fieldTo = scopedFacade.Objects.GetMemberDn(context.Filter, context.Change.MemberIdentifier);
 
                     // Removing only when the DN is present turns a repeated or stale remove change

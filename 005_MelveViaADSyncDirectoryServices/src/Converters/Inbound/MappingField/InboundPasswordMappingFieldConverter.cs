@@ -65,7 +65,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
 
                         switch (password.Type)
                         {
-                            case Api.Values.PasswordType.PlainText:
+                            case Api.Values.PasswordType.Sha1:
                                 // Clearing first makes the add replace any existing value instead
                                 // of appending a second userPassword.
                                 entry.TryClearProperty("userPassword");
@@ -88,7 +88,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                         // After either password type the Disabled flag is dropped, so a reset also
                         // enables the account; other password types reach here too and only get
                         // enabled.
-                        entry.RemoveUserAccountControl(Framework.DirectoryServices.Api.Values.UserAccountControls.Disabled);
+                        entry.RemoveUserAccountControl(Framework.DirectoryServices.Api.Values.UserAccountControls.AccountDisable);
                     }
                     else
                     {

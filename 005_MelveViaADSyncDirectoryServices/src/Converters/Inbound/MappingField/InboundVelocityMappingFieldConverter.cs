@@ -181,7 +181,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                                         .Wait();
                     }
                     else if (mapping.Name.Equals("cn", StringComparison.InvariantCultureIgnoreCase)
-                             && context.ChangeValue.ActionType != Api.Values.ChangeActionType.Delete)
+                             && context.ChangeValue.ActionType != Api.Values.ChangeActionType.Deletion)
                     {
                         // If this is a DN we must do a rename, not a single Add  
                         Log.Logger.Debug("DN rename logic, remove and rename");
