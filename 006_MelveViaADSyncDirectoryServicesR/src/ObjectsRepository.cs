@@ -175,12 +175,12 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
             string classField,
             string idValue, 
             ObjectClass objectClassType,
-            string existingDn = null)
+            string objectSidString = null)
         {
-            // A known distinguished name takes precedence over the classField and idValue lookup.
-            if (existingDn != null)
+            // A known SID takes precedence over the classField and idValue lookup.
+            if (objectSidString != null)
             {
-                Connection.TryRemoveChild(existingDn, objectClassType.PrimaryClass);
+                Connection.TryRemoveChild(objectSidString, objectClassType.PrimaryClass);
 
                 return;
             }

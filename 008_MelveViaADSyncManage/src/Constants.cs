@@ -31,5 +31,20 @@ namespace MelveVia.ADSync.Manage
         public static readonly TimeSpan TimestampTolerance = TimeSpan.FromMinutes(5);
         public const string SHA1 = "SHA-1";
         public const string AES = "AES";
+        // OptionsFilePath has no placeholders, so the options file is Options/options.xml in the
+        // working folder, else beside the program (ConfigExtension is appended there).
+        public const string AppDataPath = "MelveVia.ADSync";
+        public const string ConfigExtension = "";
+        public const string OptionsFilePathLogMessage = "Options file path: {FilePath}";
+        public const string CannotFindOptionsFile = "Cannot find the options file.";
+        public const string CannotReadOptionsFile = "Cannot read the options file.";
+
+        public static class PublicKeyCertificateName
+        {
+            /// <summary>
+            /// The certificate entry whose body is the document-signing key's SubjectPublicKeyInfo.
+            /// </summary>
+            public const string VetAdSync = "VetAdSync";
+        }
     }
 }

@@ -8,6 +8,8 @@ using global::AutoMapper;
 
 using MapperProfiles;
 
+using MelveVia.Framework.Extensions;
+
 using Microsoft.Extensions.DependencyInjection;
 
 /// <summary>
@@ -33,6 +35,7 @@ public static class ServiceCollectionExtensions
         IServiceCollection services)
     {
         // Converters
+        services.AddHashService();
         services.AddSingleton<ChangeValueToHashStringConverter>();
         // Converters are registered as singletons so AutoMapper can resolve the ConvertUsing types
         // from the container; a converter named in a profile but missing here cannot be built that

@@ -65,13 +65,10 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
 
         public async Task ClearCacheAsync()
         {
-            // The three truncates start together and are awaited as a group, so one failure faults
-            // the whole call while the others may still have completed.
-            await Task.WhenAll(
-                new List<Task> { 
-                    _changedIdentifierRepository.Truncate(),
-                    _fieldChangedRepository.Truncate(),
-                    _previousTailUpdateRepository.Truncate() });
+            // One DbContext runs one operation at a time, so the three truncates run in turn.
+            await _changedIdentifierRepository.Truncate();
+            await _fieldChangedRepository.Truncate();
+            await _previousTailUpdateRepository.Truncate();
         }
 
         private PreviousTailUpdateEntity MapEntity(TailUpdate source)

@@ -87,7 +87,7 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
                 {
                     listAdd.Add(new FieldChangedEntity
                     {
-                        Identifier = envelope.ObjectIdentifier.ObjectSidString ?? envelope.ObjectIdentifier.Identifier!,
+                        Identifier = envelope.ObjectIdentifier.Identifier!,
                         Field = value.Key.ToString(),
                         Hash = hashString!,
                         Category = category,

@@ -18,7 +18,7 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
 
             foreach (var attribute in populatedAttributes)
             {
-                injectedObjects.AddVariablesForAttribute(attribute, source.TryGetValue(attribute, out var value) && ArrayHelpers.HasItems(value) ? value : null);
+                injectedObjects.AddVariablesForAttribute(attribute, source.TryGetValue(attribute, out var value) && value.HasItems() ? value : null);
             }
 
             // The LDAP service is exposed so templates can run their own queries.

@@ -16,7 +16,6 @@ using MelveVia.ADSync.Util;
 using MelveVia.ADSync.Util.Extensions;
 using MelveVia.Framework.DirectoryServices.Api.Models;
 using MelveVia.Framework.DirectoryServices.Api.Proxies;
-using MelveVia.Framework.DirectoryServices.Models;
 using MelveVia.Framework.Extensions;
 using Serilog;
 
@@ -368,10 +367,10 @@ namespace MelveVia.ADSync.DirectoryServices.Services
 
                 try
                 {
-                    // Converts the raw SID to its string form through the mapper. A null SID is
-                    // passed as null.
-                    var objectSid = objectIdentifier.ObjectSid != null
-                        ? this._mapper.Map<ObjectSidString>(objectIdentifier.ObjectSid).Value
+                    // The SID's string form; inbound ObjectSid bytes hold no SID (a user's carry
+                    // its GoogleId), so the string the change brings is used. None is passed as null.
+                    var objectSid = objectIdentifier.ObjectSidString.IsNotNullOrEmpty()
+                        ? objectIdentifier.ObjectSidString
                         : null;
 
                     this._objectsRepository.DeleteObject(filter.SearchBase, filter.IdentifierField, objectIdentifier.Identifier, objectClass, objectSid);

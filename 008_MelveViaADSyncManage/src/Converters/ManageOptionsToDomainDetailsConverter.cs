@@ -95,7 +95,7 @@ namespace MelveVia.ADSync.Manage.Converters
 	                {
 		                new MemberMappingField
 		                {
-			                // Members and Owners fields are always added, whatever the
+			                // The member add and remove fields are always added, whatever the
 			                // configuration.
 			                Field = GroupField.MemberAdd
 		                },

@@ -15,7 +15,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static MelveVia.Framework.Extensions.VerifyExtensions;
 
 namespace MelveVia.ADSync.Manage.Services
 {

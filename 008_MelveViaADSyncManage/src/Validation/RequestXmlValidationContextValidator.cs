@@ -3,7 +3,6 @@ using System.Linq;
 using MelveVia.ADSync.Manage.Extensions;
 using MelveVia.ADSync.Manage.Factories;
 using MelveVia.ADSync.Manage.Models.Validation;
-using MelveVia.ADSync.Util.Exceptions;
 using MelveVia.Framework;
 using MelveVia.Framework.Extensions;
 using FluentValidation;

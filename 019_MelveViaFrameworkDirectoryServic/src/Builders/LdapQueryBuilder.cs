@@ -28,7 +28,7 @@ namespace MelveVia.Framework.DirectoryServices.Builders
 
         public IDisposable Not()
         {
-            Query.Append('!');
+            Query.Append("(!");
             return new OnDisposeAction(CloseGroup);
         }
 
@@ -50,7 +50,7 @@ namespace MelveVia.Framework.DirectoryServices.Builders
 
         public void Equal(string attribute, string value)
         {
-            Query.Append("(" + attribute + "=" + EscapeFilterValue(value) + ")");
+            Query.Append("(" + attribute + "=" + (value == "*" ? value : EscapeFilterValue(value)) + ")");
         }
         public void LessThanOrEqualTo(string attribute, string value)
         {

@@ -39,9 +39,9 @@ namespace MelveVia.Framework.DirectoryServices.Helpers
                 throw new ActiveDirectoryObjectNotFoundException($"Directory entry not found: {dn}");
             }
 
-            // For example, "OU=A,DC=x,DC=y" gives type "container", parent "DC=x,DC=y" and name
-            // "OU=A". Only a DC= first component becomes domainDNS.
-            string type = dn.Substring(0, dn.IndexOf('=')).ToUpper() == "DC" ? "domainDNS" : "container";
+            // For example, "OU=A,DC=x,DC=y" gives type "organizationalUnit", parent "DC=x,DC=y" and
+            // name "OU=A". A DC= first component becomes domainDNS, any other a container.
+            string type = dn.Substring(0, dn.IndexOf('=')).ToUpper() switch { "DC" => "domainDNS", "OU" => "organizationalUnit", _ => "container" };
             DirectoryEntry parent = GetParent(entry, String.Join(",", dn.Split(',').Skip(1)), true);
             string name = dn.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).First();
             var createdEntry = parent.Children.Add(name, type);

@@ -27,7 +27,7 @@ namespace MelveVia.Framework.DirectoryServices.Proxies
             queryBuilder.Clear();
             queryBuilder.And();
             queryBuilder.Equal(key, value);
-            queryBuilder.Equal("distinguishedName", distinguishedName);
+            queryBuilder.Equal("objectClass", distinguishedName);
 
             using var searcher = new DirectorySearcher(_entry, queryBuilder.ToString(), new[] {key});
             searcher.CacheResults = false;
@@ -55,8 +55,8 @@ namespace MelveVia.Framework.DirectoryServices.Proxies
             var queryBuilder = new LdapQueryBuilder();
             queryBuilder.Clear();
             queryBuilder.And();
-            queryBuilder.Equal("distinguishedName", key);
-            queryBuilder.Equal("distinguishedName", value);
+            queryBuilder.Equal("objectSid", key);
+            queryBuilder.Equal("objectClass", value);
 
             using var searcher = new DirectorySearcher(_entry, queryBuilder.ToString(), new[] {"distinguishedName"});
             searcher.CacheResults = false;

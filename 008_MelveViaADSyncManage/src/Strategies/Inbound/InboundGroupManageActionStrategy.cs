@@ -8,6 +8,7 @@ using MelveVia.ADSync.Manage.Models.Manage;
 using MelveVia.ADSync.Manage.Values;
 using MelveVia.Framework.Api.Commands;
 using MelveVia.Framework.Extensions;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Options;
 using Serilog;
 using System;

@@ -4,6 +4,7 @@ using MelveVia.ADSync.Api.Values;
 using MelveVia.ADSync.Manage.Models.Manage;
 using MelveVia.ADSync.Manage.Values;
 using MelveVia.ADSync.Util.Extensions;
+using Microsoft.AspNetCore.Http;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

@@ -57,11 +57,11 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
 
                 try
                 {
-                    // Without objectSid there is nothing to target on the Unicode path, so the
-                    // entry is only logged and left unchanged.
+                    // Without objectSid the entry is no security principal, so it is only logged
+                    // and left unchanged. The Unicode path targets the entry by its DN.
                     if (entry.HasProperty("objectSid"))
                     {
-                        adIdentifier = entry.GetPropertyValues("objectSid").FirstOrDefault();
+                        adIdentifier = entry.GetPropertyValues("distinguishedName").FirstOrDefault();
 
                         switch (password.Type)
                         {
@@ -75,7 +75,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
 
                             case Api.Values.PasswordType.Unicode:
                                 // Unicode passwords go through the facade against this host and
-                                // the SID rather than through the entry properties.
+                                // the DN rather than through the entry properties.
                                 scopedFacade.Users.UpdateUserPasswordUnicode(
                                                                    domainController,
                                                                    context.Filter.SearchBase,

@@ -201,7 +201,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                                              entry.Path,
                                              relDn);
 
-                            entry.Rename(relDn: $"CN={result}");
+                            entry.Rename(newName: $"CN={result}");
                         }
                         else
                         {
@@ -211,7 +211,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                                              messageTemplate: "AD Path is null/empty and target relative dn required {RelativeDn}",
                                              propertyValue: relDn);
 
-                            entry.Rename(relDn: $"CN={result},{context.Filter.SearchBase}");
+                            entry.Rename(newName: $"CN={result},{context.Filter.SearchBase}");
                         }
                     }
                     else if (!mapping.Name.Equals("cn", StringComparison.InvariantCultureIgnoreCase))

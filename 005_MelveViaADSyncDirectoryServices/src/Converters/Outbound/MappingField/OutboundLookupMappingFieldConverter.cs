@@ -11,7 +11,6 @@ using MelveVia.ADSync.DirectoryServices.Extensions;
 using MelveVia.ADSync.DirectoryServices.Factories;
 using MelveVia.ADSync.DirectoryServices.Models.MappingContexts;
 using MelveVia.ADSync.DirectoryServices.Services;
-using MelveVia.Framework.Api.Extensions;
 using MelveVia.Framework.Templating.Api.Queries;
 
 namespace MelveVia.ADSync.DirectoryServices.Converters.Outbound.MappingField
