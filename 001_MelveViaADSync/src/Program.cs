@@ -1,7 +1,10 @@
+using MelveVia.ADSync.Api.Commands;
 using MelveVia.ADSync.Data.EF.Sqlite.Extensions;
 using MelveVia.ADSync.DirectoryServices.Extensions;
 using MelveVia.ADSync.DirectoryServices.Repositories.Extensions;
 using MelveVia.ADSync.Extensions;
+using MelveVia.ADSync.Manage.Extensions;
+using MelveVia.Framework.AspNetCore.Extensions;
 using MelveVia.Framework.Conversion.Country.Extensions;
 using MelveVia.Framework.Log.Extensions;
 using MelveVia.Framework.Templating;
@@ -16,8 +19,17 @@ builder.Services
     .AddTemplating()
     .AddSqliteData(builder.Configuration)
     .AddDirectoryServicesRepositories()
-    .AddDirectoryServices();
+    .AddDirectoryServices()
+    .AddAdSyncManageConnector(builder.Configuration)
+    .AddHttpClient();
 
 var app = builder.Build();
 app.RunDataMigrate();
+app.MapPost("/", async (HttpContext context) =>
+{
+    using var reader = new StreamReader(context.Request.Body);
+    var command = new InboundConnectorCommand { Content = await reader.ReadToEndAsync(), Headers = context.GetRequestHeaderDictionary() };
+    var result = await context.RequestServices.GetRequiredService<IInboundConnectorCommandHandler>().ExecuteAsync(command);
+    return Results.Content(result.Content, "application/xml");
+});
 app.Run();

@@ -153,7 +153,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                             this._logger.Verbose("USER '{OldName}' FOUND. MOVING TO '{OuBase}'...", move.OldObjectIdentifier.Name, ouBase);
 
                             this._objectsRepository.GetObject(filter.SearchBase, X500Naming.L, new []{ filter.IdentifierField }, existingUserDn)
-                                .MoveTo(ouBase);
+                                .MoveTo(ouBase, filter.AutoCreatePath);
                         }
                         else
                         {
