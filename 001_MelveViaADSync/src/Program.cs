@@ -21,6 +21,7 @@ builder.Services
     .AddDirectoryServicesRepositories()
     .AddDirectoryServices()
     .AddAdSyncManageConnector(builder.Configuration)
+    .AddAdSync()
     .AddHttpClient();
 
 var app = builder.Build();
