@@ -13,6 +13,7 @@ using MelveVia.ADSync.Manage.Helpers;
 using MelveVia.ADSync.Manage.Models;
 using MelveVia.ADSync.Manage.Models.Manage;
 using MelveVia.ADSync.Manage.Models.Validation;
+using MelveVia.ADSync.Manage.Values;
 using Microsoft.AspNetCore.WebUtilities;
 
 namespace Stubs.Manage;
@@ -53,7 +54,20 @@ public sealed class ManageSigner
     /// </summary>
     public string SignRequest(string plainXml)
     {
-        var request = XmlSerializerHelper.Deserialize<ManageRequest>(plainXml);
+        // An action type the agent doesn't know can't pass the serializer: it goes through as Test
+        // and is written back before signing, so the agent gets it as the request wrote it.
+        var plain = new XmlDocument();
+        plain.LoadXml(plainXml);
+        var unknown = new Dictionary<int, string>();
+        foreach (var (action, i) in plain.SelectNodes("/request/actions/action")!.Cast<XmlElement>().Select((a, i) => (a, i)))
+        {
+            if (action.HasAttribute("type") && !Enum.IsDefined(typeof(ManageActionType), action.GetAttribute("type")))
+            {
+                unknown[i] = action.GetAttribute("type");
+                action.SetAttribute("type", nameof(ManageActionType.Test));
+            }
+        }
+        var request = XmlSerializerHelper.Deserialize<ManageRequest>(plain.OuterXml);
         foreach (var password in request.Actions.SelectMany(a => a.User?.Passwords ?? []).Where(p => p.Type == Constants.USER_PASSWORD))
         {
             password.Value = password.Value.EncryptAes(_sharedSecret);
@@ -64,6 +78,10 @@ public sealed class ManageSigner
         var document = new XmlDocument();
         document.LoadXml(XmlSerializerHelper.Serialize(request));
         document.DocumentElement!.PrependChild(document.CreateElement("VetServiceAPI_ADsync_Request"));
+        foreach (var (i, type) in unknown)
+        {
+            ((XmlElement)document.SelectNodes("/request/actions/action")![i]!).SetAttribute("type", type);
+        }
 
         var signedXml = new SignedXml(document) { SigningKey = _key };
         var reference = new Reference(string.Empty);

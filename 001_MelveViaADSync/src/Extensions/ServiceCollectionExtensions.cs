@@ -2,6 +2,7 @@ using MelveVia.ADSync.Api.Commands;
 using MelveVia.ADSync.Api.Facades;
 using MelveVia.ADSync.Api.Queries;
 using MelveVia.ADSync.Commands;
+using MelveVia.ADSync.Converters;
 using MelveVia.ADSync.Facades;
 using MelveVia.ADSync.MapperProfiles;
 using MelveVia.ADSync.Queries;
@@ -19,6 +20,7 @@ public static class ServiceCollectionExtensions
         services.AddScoped<IInboundChangeCommandHandler, InboundChangeCommandHandler>();
         services.AddScoped(typeof(IChangedQueryHandler<>), typeof(ChangedQueryHandler<>));
         services.AddScoped<IScopedFacade, ScopedFacade>();
+        services.AddTransient(typeof(ChangeToChangeEnvelopeConverter<>));
         services.AddAutoMapper(cfg => cfg.AddProfile<AdSyncMapperProfile>());
         return services;
     }
