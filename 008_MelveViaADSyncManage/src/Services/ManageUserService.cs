@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AutoMapper;
 using MelveVia.ADSync.Api.Models;
@@ -50,15 +49,15 @@ namespace MelveVia.ADSync.Manage.Services
         }
 
         /// <summary>
-        /// The user's template variables are named as for the attribute templates: without '@' and
-        /// '$', other signs as '_' ($FullName for @FullName).
+        /// The user's template variables are named as for the attribute templates
+        /// (VelocityItem.ToTemplateName: $FullName for @FullName).
         /// </summary>
         private async ValueTask<string> EvaluateAsync(string template, ManageUser user)
         {
             var objects = new Dictionary<string, object>();
             foreach (var item in _mapper.Map<List<VelocityItem>>(user))
             {
-                objects.TryAdd(Regex.Replace(item.Key.Replace("@", string.Empty).Replace("$", string.Empty), "[^A-Za-z0-9_]", "_"), item.Value);
+                objects.TryAdd(VelocityItem.ToTemplateName(item.Key), item.Value);
             }
 
             var result = await _templateQueryHandler.ExecuteAsync(new TemplateQuery { Template = template, InjectedObjects = objects });
