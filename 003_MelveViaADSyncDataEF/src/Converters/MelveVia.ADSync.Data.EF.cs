@@ -124,7 +124,7 @@ namespace MelveVia.ADSync.Data.EF.Converters
     {
         public ChangeType Convert(Type source, ChangeType destination, ResolutionContext context)
         {
-            // This compares exact types, so a subclass of UserField or GroupField maps to Unknown.
+            // This compares exact types, so a subclass of UserField or GroupField maps to NotSpecified.
             if (source == typeof(UserField))
                 return ChangeType.User;
             return source == typeof(GroupField) ? ChangeType.Group : ChangeType.NotSpecified;

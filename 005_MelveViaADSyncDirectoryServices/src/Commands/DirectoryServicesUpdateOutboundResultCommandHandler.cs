@@ -172,7 +172,7 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
         }
 
         /// <summary>
-        /// Builds one envelope per mapped field, keyed by field, and skips NoMap fields. A
+        /// Builds one envelope per mapped field, keyed by field, and skips fields with no MappingType. A
         /// duplicate Field makes ToDictionary throw, and the retry executer runs the whole build
         /// again.
         /// </summary>

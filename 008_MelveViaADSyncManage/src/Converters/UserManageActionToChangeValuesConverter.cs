@@ -32,7 +32,7 @@ namespace MelveVia.ADSync.Manage.Converters
             {
                 var password = _mapper.Map<Password>(source);
                 // Dictionary Add throws if a supplied destination already holds this field; the
-                // same applies to VelocityItems below.
+                // same applies to Velocity below.
                 changeValues.Add(UserField.Password, new PasswordChangeValue(password));
             }
 

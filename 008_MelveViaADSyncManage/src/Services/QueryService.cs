@@ -95,7 +95,7 @@ namespace MelveVia.ADSync.Manage.Services
 
         public Task RestoreBookmarks(ManageAction manageAction, DomainDetails[] domains)
         {
-            // This replaces every saved bookmark, including any change type other than Delta.
+            // This replaces every saved bookmark, including any change type other than Group.
             // ToDictionary throws if two domains share a FilterId. A DeltaBookmark on the action
             // overrides each filter's SeedBookmark.
             _bookmarks = new Dictionary<ChangeType, Dictionary<int, string>>

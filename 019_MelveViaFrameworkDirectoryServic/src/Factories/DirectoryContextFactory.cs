@@ -10,8 +10,8 @@ namespace MelveVia.Framework.DirectoryServices.Factories
     internal class DirectoryContextFactory : IDirectoryContextFactory
     {
         /// <summary>
-        /// Credentials targets one server at host:port with the domain-qualified user. CurrentUser
-        /// and any unlisted mode target the forest as the process identity. BindUser targets the
+        /// Manual targets one server at host:port with the domain-qualified user. Windows
+        /// and any unlisted mode target the forest as the process identity. Password targets the
         /// forest with the plain user name.
         /// </summary>
         public DirectoryContext CreateContext(DirectoryServicesHost host)

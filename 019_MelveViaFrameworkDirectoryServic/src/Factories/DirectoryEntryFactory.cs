@@ -12,7 +12,7 @@ namespace MelveVia.Framework.DirectoryServices.Factories
     {
         /// <summary>
         /// An unlisted mode keeps the parameterless entry. An empty searchBase binds to the host
-        /// root for Default and Credentials, and to RootDSE for the serverless modes.
+        /// root for NotSpecified and Manual, and to RootDSE for the serverless modes.
         /// </summary>
         public DirectoryEntry CreateConnection(DirectoryServicesHost host, string searchBase = "")
         {

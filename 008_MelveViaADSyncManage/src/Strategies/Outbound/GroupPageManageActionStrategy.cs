@@ -175,7 +175,7 @@ namespace MelveVia.ADSync.Manage.Strategies.Outbound
           response = await queryService.Query<GroupField>(
             domains.ToArray(),
             serviceScope,
-            ChangeType.Group // Only Process Adds
+            ChangeType.Group // The bookmarks RestoreBookmarks stored for groups
           );
         }
 
