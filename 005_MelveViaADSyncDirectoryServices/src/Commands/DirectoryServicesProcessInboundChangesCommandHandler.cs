@@ -38,6 +38,8 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
                 Serilog.Log.Logger.Information($"Ldap is not used. Returning empty result.");
                 return ValueTask.FromResult(result);
             }
+            // A change set that was never given (no groups on a user action) goes on as an empty one.
+            command.Changes ??= [];
             try
             {
                 // Mapped once and shared by every step, so all steps match the same object class.

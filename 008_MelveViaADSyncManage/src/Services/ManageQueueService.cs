@@ -31,7 +31,8 @@ namespace MelveVia.ADSync.Manage.Services
 
         /// <summary>
         /// A pageId reads that page again; otherwise the checkoutPageId page is resumed or a new
-        /// page of up to pageSize bytes is checked out.
+        /// page of up to pageSize bytes is checked out. Remaining counts the records still on no
+        /// page once this page is taken.
         /// </summary>
         public async Task<List<T>> GetObjectsFromQueueAsync<T>(QueueRecordType type, Guid executionId, ManageAction action, ManageResult result)
         {
@@ -40,6 +41,7 @@ namespace MelveVia.ADSync.Manage.Services
                 : await _queueRecordDataService.CheckoutPageAsync(type, executionId, action.PageSize, action.CheckoutPageId);
 
             result.PageId = page.PageId;
+            result.Remaining = await _queueRecordDataService.GetRemainingCountAsync(type, executionId);
             return page.Records.Select(r => _mapper.Map<QueueRecordConversionResult<T>>(r).Value).ToList();
         }
 

@@ -134,23 +134,28 @@ public sealed class ActionTests : IDisposable
     }
 
     [Fact]
-    public async Task GroupMembershipPage_HandsBackTheQueuedMembers()
+    public async Task GroupMembershipPage_HandsBackTheQueuedMembersPageByPageWithTheRemainingCount()
     {
+        QueueRecord[] records;
         using (var scope = _service.Services.CreateScope())
         {
             var mapper = scope.ServiceProvider.GetRequiredService<IMapper>();
-            await scope.ServiceProvider.GetRequiredService<IManageQueueService>().AddToQueueAsync([
-                mapper.Map<QueueRecord>(new QueueRecordConversionContext<ManageMember>
-                {
-                    ExecutionId = Guid.Parse("6f1c2d3e-0000-4000-8000-000000000001"), RecordType = QueueRecordType.GroupMembership,
-                    Object = new ManageMember { GroupDistinguishedName = $"CN=Sales,{Staff}", MemberDistinguishedName = $"CN=Jane Doe,{Staff}" }
-                })]);
+            records = new[] { "User 1", "User 2", "User 3" }.Select(name => mapper.Map<QueueRecord>(new QueueRecordConversionContext<ManageMember>
+            {
+                ExecutionId = Guid.Parse("6f1c2d3e-0000-4000-8000-000000000001"), RecordType = QueueRecordType.GroupMembership,
+                Object = new ManageMember { GroupDistinguishedName = $"CN=Sales,{Staff}", MemberDistinguishedName = $"CN={name},{Staff}" }
+            })).ToArray();
+            await scope.ServiceProvider.GetRequiredService<IManageQueueService>().AddToQueueAsync(records);
         }
+        var request = Service.Sample("GroupMembershipPage").Replace("<pageSize>4096<", $"<pageSize>{2 * records[0].SizeBytes}<");
 
-        var result = await SendAsync("GroupMembershipPage");
+        var first = Assert.Single((await _service.SendAsync(request)).Results);
+        var second = Assert.Single((await _service.SendAsync(request)).Results);
 
-        Assert.Equal($"CN=Jane Doe,{Staff}", Assert.Single(result.Members).MemberDistinguishedName);
-        Assert.Equal(0, result.Remaining);
+        Assert.Equal((2, 1L), (first.Members.Count, first.Remaining));
+        Assert.Equal((1, 0L), (second.Members.Count, second.Remaining));
+        Assert.Equal(["User 1", "User 2", "User 3"], first.Members.Concat(second.Members)
+            .Select(m => m.MemberDistinguishedName.Split(',')[0][3..]).Order());
     }
 
     [Fact]
