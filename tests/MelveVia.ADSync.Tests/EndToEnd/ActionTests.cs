@@ -136,14 +136,15 @@ public sealed class ActionTests : IDisposable
     [Fact]
     public async Task GroupMembershipPage_HandsBackTheQueuedMembersPageByPageWithTheRemainingCount()
     {
+        string[] members = [$"CN=User 1,{Staff}", $"CN=User 2,{Staff}", $"CN=User 3,{Staff}"];
         QueueRecord[] records;
         using (var scope = _service.Services.CreateScope())
         {
             var mapper = scope.ServiceProvider.GetRequiredService<IMapper>();
-            records = new[] { "User 1", "User 2", "User 3" }.Select(name => mapper.Map<QueueRecord>(new QueueRecordConversionContext<ManageMember>
+            records = members.Select(member => mapper.Map<QueueRecord>(new QueueRecordConversionContext<ManageMember>
             {
                 ExecutionId = Guid.Parse("6f1c2d3e-0000-4000-8000-000000000001"), RecordType = QueueRecordType.GroupMembership,
-                Object = new ManageMember { GroupDistinguishedName = $"CN=Sales,{Staff}", MemberDistinguishedName = $"CN={name},{Staff}" }
+                Object = new ManageMember { GroupDistinguishedName = $"CN=Sales,{Staff}", MemberDistinguishedName = member }
             })).ToArray();
             await scope.ServiceProvider.GetRequiredService<IManageQueueService>().AddToQueueAsync(records);
         }
@@ -154,8 +155,7 @@ public sealed class ActionTests : IDisposable
 
         Assert.Equal((2, 1L), (first.Members.Count, first.Remaining));
         Assert.Equal((1, 0L), (second.Members.Count, second.Remaining));
-        Assert.Equal(["User 1", "User 2", "User 3"], first.Members.Concat(second.Members)
-            .Select(m => m.MemberDistinguishedName.Split(',')[0][3..]).Order());
+        Assert.Equal(members, first.Members.Concat(second.Members).Select(m => m.MemberDistinguishedName).Order());
     }
 
     [Fact]
