@@ -38,10 +38,11 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
     {
         _logger
             .ForContext(nameof(command.Users), command.Users, destructureObjects: true)
-            .ForContext(nameof(command.Users), command.Users?.Count())
+            .ForContext($"{nameof(command.Users)}Count", command.Users?.Count())
             .ForContext(nameof(command.Source), command.Source?.FullName)
             .Verbose("Processing.");
-        // Every domain's changes are processed against the same command.
+        // Every domain's changes are processed against the same command, and each change type's
+        // results are joined across domains.
         DomainDetails[] domains = await _scopedFacade.Domains.GetDomainsAsync();
 
         Dictionary<ChangeType, IDictionary<string, IDictionary<string, object[]>>> returnValues = new();
@@ -55,15 +56,13 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
         foreach (DomainDetails domain in domains)
         {
             Log.Logger.Debug("Processing for single domain");
-            objectChangeResults.Add(
-                ChangeType.User,
+            objectChangeResults[ChangeType.User] = objectChangeResults.GetValueOrDefault(ChangeType.User, []).Concat(
                 await ProcessChangesAsync(
                     command, domain, userReturnValues, domain.UserFilters,
                     command.Users?.Select(ch => _mapper.Map<ChangeEnvelope<UserField>>(ch))
                         .ToArray()));
             Log.Logger.Debug("Testing filter");
-            objectChangeResults.Add(
-                ChangeType.Group,
+            objectChangeResults[ChangeType.Group] = objectChangeResults.GetValueOrDefault(ChangeType.Group, []).Concat(
                 await ProcessChangesAsync(
                     command, domain, groupReturnValues, domain.GroupFilters,
                     command.Groups?.Select(ChangeToChangeEnvelope).ToArray()));
@@ -88,6 +87,7 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
         ChangeEnvelope<T>[] changes) where T : Enum
     {
         Log.Logger.Debug("Processing for multi filters");
+        List<ObjectChangeResult> results = null;
         // A null filter list is treated as empty. Each filter is initialised through the command's
         // MonitorOptions before use.
         foreach (Filter<T> filter in (filters ?? Array.Empty<Filter<T>>())
@@ -96,8 +96,8 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
             Log.Logger.Debug("Test process for single filter of {Filter}", filter);
             MappingFieldBase<T>[] mappingFields = filter.Fields;
             HostDetails[] hostDetailsArray = domainDetails.GetHostDetails();
-            // Hosts are tried in array order. The first host that succeeds returns at once, so the
-            // remaining hosts and filters are not run for this change type.
+            // Hosts are tried in array order. The first host that succeeds ends this filter's
+            // hosts, and the next filter is run.
             foreach (HostDetails host in hostDetailsArray)
             {
                 Log.Logger.Debug("Testing host {Name}, using ldap {Value}", host?.Domain?.Name, host?.Domain?.UseLdap);
@@ -118,10 +118,11 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
                     Log.Logger.Debug("Getting Enumerable from Async method");
                     ProcessInboundChangesCommandResult commandResult =
                         await processInboundChangesCommandHandler.ExecuteAsync(processCommand);
-                    // Attributes are merged before returning, so a failed host leaves no entries
-                    // behind.
+                    // Attributes are merged only once the host has succeeded, so a failed host
+                    // leaves no entries behind.
                     hostReturnValuesDic.AddOrUpdate(commandResult.ReturnAttributes);
-                    return commandResult.ObjectChangeResults;
+                    results = [.. results ?? [], .. commandResult.ObjectChangeResults];
+                    break;
                 }
                 catch (HostOfflineException e)
                 {
@@ -142,6 +143,11 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
                     _logger.Error(e, "{Name} Failed to connect with error.", host?.HostName);
                 }
             }
+        }
+
+        if (results != null)
+        {
+            return results;
         }
 
         // This is reached when no host succeeded, and also when there are no filters or no hosts.

@@ -43,10 +43,14 @@ namespace MelveVia.ADSync.Data.EF.Converters
     {
         public TailUpdate Convert(PreviousTailUpdateEntity source, TailUpdate destination, ResolutionContext context)
         {
-            // A supplied destination is returned as it is, and nothing from the source is copied
-            // onto it. Enum.Parse throws if the stored text is not a ChangeType member name.
-            return destination ?? new TailUpdate(source.Source, source.Value, source.ClientField,
-                Enum.Parse<ChangeType>(source.ChangeType));
+            // When a destination is supplied, it is filled in place. Enum.Parse throws if the
+            // stored text is not a ChangeType member name.
+            var tailUpdate = destination ?? new TailUpdate();
+            tailUpdate.Source = source.Source;
+            tailUpdate.Value = source.Value;
+            tailUpdate.ClientField = source.ClientField;
+            tailUpdate.ChangeType = Enum.Parse<ChangeType>(source.ChangeType);
+            return tailUpdate;
         }
     }
 }

@@ -37,7 +37,8 @@ namespace MelveVia.ADSync.Data.EF.Helpers
                     };
                 })
                 .Where(t => t.RunningCount == 1 || t.RunningSize <= sizeLimit)
-                .Select(t => t.Key);
+                .Select(t => t.Key)
+                .ToList();
 
         }
     }

@@ -22,12 +22,12 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
         {
             var result = destination ?? new DirectoryServicesHost();
 
-            result.Domain = source.Domain.Domain;
+            result.Domain = source.Domain?.Domain;
             result.HostName = source.HostName;
-            result.Name = source.Domain.Name;
-            result.Password = source.Domain.Password;
+            result.Name = source.Domain?.Name;
+            result.Password = source.Domain?.Password;
             result.Port = source.Port;
-            result.User = source.Domain.User;
+            result.User = source.Domain?.User;
             // The authentication mode is Basic when Domain is null; otherwise the domain's mode is
             // converted through ToEnum.
             result.AuthenticationMode = source.Domain == null ? DirectoryServicesAuthenticationMode.Manual : source.Domain.AuthenticationMode.ToEnum<DomainAuthenticationMode, DirectoryServicesAuthenticationMode>();

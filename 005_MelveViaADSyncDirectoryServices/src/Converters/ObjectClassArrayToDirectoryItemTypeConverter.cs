@@ -66,7 +66,12 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
                 return DirectoryItemTypes.ForeignSecurityPrincipal;
             }
 
-            // Classes with no match in the list above, user included, fall through to Other.
+            if (source.Contains("user", StringComparer.InvariantCultureIgnoreCase))
+            {
+                return DirectoryItemTypes.User;
+            }
+
+            // Classes with no match in the list above fall through to Other.
             return DirectoryItemTypes.Other;
         }
 

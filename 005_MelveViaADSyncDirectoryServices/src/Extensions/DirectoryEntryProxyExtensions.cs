@@ -66,11 +66,10 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
             {
                 var modifiedValue = valuePart;
                 modifiedValue = field.TrimValueWhitespace(modifiedValue);
-                // Trimming only decides whether a part is empty. The untrimmed part is what gets
-                // stored.
+                // The trimmed part is what gets stored.
                 if (!modifiedValue.IsNullOrEmpty() || field.EmptyAllowed)
                 {
-                    source.AddPropertyValue(field.Name, valuePart);
+                    source.AddPropertyValue(field.Name, modifiedValue);
                 }
             }
         }

@@ -1,6 +1,7 @@
 using MelveVia.ADSync.Api.Models;
 using MelveVia.Framework.Extensions;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace MelveVia.ADSync.DirectoryServices.Extensions
 {
@@ -12,10 +13,10 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
          */
         public static string GetOuBase(this ObjectIdentifier source, string defaultValue)
         {
-            // Drops the first RDN, for example "CN=a,OU=b,DC=c" gives "OU=b,DC=c". A simple comma
-            // split means an escaped comma inside the first RDN cuts the name short.
+            // Drops the first RDN, for example "CN=a\, b,OU=c,DC=d" gives "OU=c,DC=d"; an escaped
+            // comma stays inside its RDN.
             return source.DistinguishedName.IsNotNullOrEmpty() ?
-                string.Join(',', source.DistinguishedName.Split(',').Skip(1)) :
+                string.Join(',', Regex.Split(source.DistinguishedName, @"(?<!\\),").Skip(1)) :
                 defaultValue;
         }
     }

@@ -31,13 +31,14 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
 
             while (result.Length > length)
             {
-                // A middle segment is trimmed only while one is longer than one character, so the
-                // first segment keeps its length for as long as possible.
+                // Middle segments are trimmed to two characters each, then to one, so the first
+                // segment keeps its length for as long as possible.
                 if (segments.Length > 2 && segments.Skip(1).Take(segments.Length - 2).Any(x => x.Length > 1))
                 {
+                    var keep = segments.Skip(1).Take(segments.Length - 2).Any(x => x.Length > 2) ? 2 : 1;
                     for (var i = 1; i < segments.Length - 1; i++)
                     {
-                        if (segments[i].Length > 1)
+                        if (segments[i].Length > keep)
                         {
                             segments[i] = segments[i].Remove(segments[i].Length - 1);
                             break;

@@ -40,7 +40,7 @@ namespace MelveVia.ADSync.Manage.Converters
                         var decAES = pwd2.Value.DecryptAes(_options.Value.Manage.SharedSecret!);
 
                         var SHA = new SHA1Managed();
-                        var hashSHA = SHA.ComputeHash(Encoding.Unicode.GetBytes(decAES!));
+                        var hashSHA = SHA.ComputeHash(Encoding.UTF8.GetBytes(decAES!));
 
                         var pwdString = System.Convert.ToBase64String(hashSHA);
                         result.Type = PasswordType.Sha1;

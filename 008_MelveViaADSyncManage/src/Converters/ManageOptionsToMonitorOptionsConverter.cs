@@ -24,9 +24,8 @@ namespace MelveVia.ADSync.Manage.Converters
 
             result.DefaultDomain = _mapper.Map<DomainDetails>(source);
 
-            // Assumes Ldap is set; a null Ldap throws here even though the domain mapping
-            // tolerates it.
-            result.PasswordType = source.Ldap.PasswordType;
+            // A null Ldap, which the domain mapping tolerates, leaves no password type.
+            result.PasswordType = source.Ldap?.PasswordType;
 
             // Existing Manage settings are kept and only these four values are overwritten.
             result.Manage ??= new ManageSettings();

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using MelveVia.ADSync.Manage.Models.Manage;
+using MelveVia.ADSync.Util.Extensions;
 using MelveVia.Framework.Extensions;
 
 namespace MelveVia.ADSync.Manage.Extensions
@@ -20,7 +21,7 @@ namespace MelveVia.ADSync.Manage.Extensions
         public static string GetDomainFromId(this ManageUser manageUser)
         {
             var atIndex = manageUser.Id.IndexOf('@');
-            return atIndex == -1 ? manageUser.Id : manageUser.Id[atIndex..];
+            return atIndex == -1 ? manageUser.Id : manageUser.Id[(atIndex + 1)..];
         }
         
         /// <summary>
@@ -91,12 +92,12 @@ namespace MelveVia.ADSync.Manage.Extensions
         {
             var ouBuilder = new StringBuilder();
 
-            if (!primaryDomain.Equals(manageUser.Ou))
+            if (!manageUser.Ou.IsNullOrEmpty() && !primaryDomain.Equals(manageUser.Ou))
             {
                 var splits = manageUser.Ou.Split('-');
                 for (var i = splits.Length - 1; i >= 0; i--)
                 {
-                    ouBuilder.Append($",OU={HttpUtility.UrlDecode(splits[i])}");
+                    ouBuilder.Append($",OU={HttpUtility.UrlDecode(splits[i]).EscapeLdapName()}");
                 }
             }
             ouBuilder.Append(value);

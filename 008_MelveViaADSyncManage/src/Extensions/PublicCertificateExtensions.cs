@@ -35,9 +35,9 @@ namespace MelveVia.ADSync.Manage.Extensions
             var publicCertificate = publicCertificates.FirstOrDefault(p => p.CertificateName == certificateName);
             if (publicCertificate != null)
             {
-                // An empty hash algorithm defaults to SHA256.
+                // An empty hash algorithm defaults to SHA256withRSA.
                 verified = new X509CertificateParser().ReadCertificate(publicCertificate.GetBase64())
-                    .VerifySignature(stringToVerify, signature, String.IsNullOrEmpty(hashAlgorithm) ? "SHA256" : hashAlgorithm);
+                    .VerifySignature(stringToVerify, signature, String.IsNullOrEmpty(hashAlgorithm) ? "SHA256withRSA" : hashAlgorithm);
             }
 
             return verified;

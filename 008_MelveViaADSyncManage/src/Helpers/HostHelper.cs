@@ -1,5 +1,6 @@
 using MelveVia.Framework.Extensions;
 using System.Net;
+using System.Net.Sockets;
 
 namespace MelveVia.ADSync.Manage.Helpers
 {
@@ -11,11 +12,19 @@ namespace MelveVia.ADSync.Manage.Helpers
 
       if (IPAddress.TryParse(host, out var address))
       {
-        var entry = Dns.GetHostEntry(address);
+        try
+        {
+          var entry = Dns.GetHostEntry(address);
 
-        result = entry.HostName.IsNotNullOrEmpty()
-          ? entry.HostName
-          : address.ToString();
+          result = entry.HostName.IsNotNullOrEmpty()
+            ? entry.HostName
+            : address.ToString();
+        }
+        catch (SocketException)
+        {
+          // An address with no reverse DNS entry keeps its text.
+          result = address.ToString();
+        }
       }
 
       return result;

@@ -200,12 +200,13 @@ namespace MelveVia.ADSync.Manage.Validation
         {
             var age = TimeSpan.MaxValue;
 
-            if (context.AuthorizationHeaders.TryGetValue(RequestParameters.Timestamp, out var timestampString, StringComparison.InvariantCultureIgnoreCase))
+            if (context.AuthorizationHeaders.TryGetValue(RequestParameters.Timestamp, out var timestampString, StringComparison.InvariantCultureIgnoreCase)
+                && long.TryParse(timestampString, out var timestamp))
             {
-                // long.Parse throws on a non-numeric timestamp, and that exception escapes the
-                // validator. Clock.Now and the converted timestamp must share a time basis, or the
+                // A non-numeric timestamp keeps the maximum age, so the request is rejected as
+                // expired. Clock.Now and the converted timestamp must share a time basis, or the
                 // age is skewed.
-                var created = long.Parse(timestampString).ToDateTimeFromUnixTimeStamp();
+                var created = timestamp.ToDateTimeFromUnixTimeStamp();
                 age = Clock.Now - created;
             }
 

@@ -4,6 +4,7 @@ using System.DirectoryServices.ActiveDirectory;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Versioning;
+using System.Text.RegularExpressions;
 using MelveVia.Framework.DirectoryServices.Builders;
 
 namespace MelveVia.Framework.DirectoryServices.Helpers
@@ -40,10 +41,11 @@ namespace MelveVia.Framework.DirectoryServices.Helpers
             }
 
             // For example, "OU=A,DC=x,DC=y" gives type "organizationalUnit", parent "DC=x,DC=y" and
-            // name "OU=A". A DC= first component becomes domainDNS, any other a container.
+            // name "OU=A"; an escaped comma stays inside its RDN. A DC= first component becomes
+            // domainDNS, any other a container.
             string type = dn.Substring(0, dn.IndexOf('=')).ToUpper() switch { "DC" => "domainDNS", "OU" => "organizationalUnit", _ => "container" };
-            DirectoryEntry parent = GetParent(entry, String.Join(",", dn.Split(',').Skip(1)), true);
-            string name = dn.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).First();
+            DirectoryEntry parent = GetParent(entry, String.Join(",", Regex.Split(dn, @"(?<!\\),").Skip(1)), true);
+            string name = Regex.Split(dn, @"(?<!\\),").First().Trim();
             var createdEntry = parent.Children.Add(name, type);
             createdEntry.CommitChanges();
             return createdEntry;

@@ -59,6 +59,16 @@ public sealed class ActionTests : IDisposable
     }
 
     [Fact]
+    public async Task UserCreation_EscapesACommaInTheNameAndTheOrganisationalUnit()
+    {
+        var result = Assert.Single((await _service.SendAsync(Service.Sample("UserCreation").Replace("<ou>Staff</ou>", "<ou>Sales%2C EMEA</ou>")
+            .Replace("<fullName>John Smith</fullName>", "<fullName>Smith, John</fullName>"))).Results);
+
+        Assert.True(result.Code == 200, result.Message);
+        Assert.Equal("Smith", First(_directory.Entry(@"CN=Smith\, John,OU=Sales\, EMEA,DC=example,DC=test"), "sn"));
+    }
+
+    [Fact]
     public async Task UserUpdate_WritesTheChangedAttributes()
     {
         await SendUserSequenceAsync("UserUpdate");

@@ -45,10 +45,13 @@ public class InboundConnectorCommandHandlerTests
     private static InboundConnectorCommand Command(string content, string header) =>
         new() { Content = content, Headers = new Dictionary<string, string[]> { ["WWW-Authenticate"] = [header] } };
 
-    [Fact]
-    public async Task SignedRequest_IsDecryptedAndAnswered()
+    [Theory]
+    [InlineData(", Algorithm=SHA256withRSA")]
+    [InlineData("")]
+    public async Task SignedRequest_IsDecryptedAndAnswered(string algorithm)
     {
-        var result = await NewHandler().ExecuteAsync(Command(Signer.SignRequest(Request), Signer.AuthorizationHeader(Domain)));
+        var header = Signer.AuthorizationHeader(Domain).Replace(", Algorithm=SHA256withRSA", algorithm);
+        var result = await NewHandler().ExecuteAsync(Command(Signer.SignRequest(Request), header));
 
         Assert.Equal("Action type Test not supported", Assert.Single(Signer.DecryptResponse(result.Content).Results).Message);
     }

@@ -194,24 +194,24 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                         // search base appended to form its full name.
                         if (!string.IsNullOrEmpty(entry.Path))
                         {
-                            var relDn = $"CN={result}";
+                            var relDn = $"CN={result.EscapeLdapName()}";
 
                             Log.Logger.Debug(
                                              "AD Path {Path} and target relative dn {RelativeDn}",
                                              entry.Path,
                                              relDn);
 
-                            entry.Rename(newName: $"CN={result}");
+                            entry.Rename(newName: $"CN={result.EscapeLdapName()}");
                         }
                         else
                         {
-                            var relDn = $"CN={result},{context.Filter.SearchBase}";
+                            var relDn = $"CN={result.EscapeLdapName()},{context.Filter.SearchBase}";
 
                             Log.Logger.Debug(
                                              messageTemplate: "AD Path is null/empty and target relative dn required {RelativeDn}",
                                              propertyValue: relDn);
 
-                            entry.Rename(newName: $"CN={result},{context.Filter.SearchBase}");
+                            entry.Rename(newName: $"CN={result.EscapeLdapName()},{context.Filter.SearchBase}");
                         }
                     }
                     else if (!mapping.Name.Equals("cn", StringComparison.InvariantCultureIgnoreCase))

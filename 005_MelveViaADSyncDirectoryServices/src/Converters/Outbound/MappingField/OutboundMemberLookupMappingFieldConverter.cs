@@ -74,7 +74,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Outbound.MappingField
                 }
                 catch (Exception e)
                 {
-                    _logger.Warning(e, "Failed retrieving member data field \"{Field}\" in host \"{HostName}\" for filter \"{FilterName}\" using template \"{Template}\"", source.MappingField.Field, source.MappingField.Template);
+                    _logger.Warning(e, "Failed retrieving member data field \"{Field}\" in host \"{HostName}\" for filter \"{FilterName}\" using template \"{Template}\"", source.MappingField.Field, source.Filter.Domain?.TargetHostName, source.Filter.Name, source.MappingField.Template);
                 }
             }
 
