@@ -20,7 +20,8 @@ internal class ProcessingServiceWorker : BackgroundService
     {
         // This scope only lists the registered job types. Each job is then resolved again from a
         // scope of its own, so jobs never share scoped dependencies.
-        await Task.WhenAll(_serviceScopeFactory.CreateScope()
+        using var listingScope = _serviceScopeFactory.CreateScope();
+        await Task.WhenAll(listingScope
                                            .ServiceProvider.GetServices<IProcessingService>()
                                            .Select(processingService => processingService.GetType())
                                            .Select(processingServiceType =>
@@ -34,8 +35,11 @@ internal class ProcessingServiceWorker : BackgroundService
                                                // never starts the job.
                                                return Task.Factory.StartNew(async () =>
                                                {
-                                                   await processingService.ExecuteAsync(stoppingToken);
-                                               }, stoppingToken);
+                                                   using (scope)
+                                                   {
+                                                       await processingService.ExecuteAsync(stoppingToken);
+                                                   }
+                                               }, stoppingToken).Unwrap();
                                            }));
     }
 }
