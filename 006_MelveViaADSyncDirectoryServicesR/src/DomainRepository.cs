@@ -74,11 +74,12 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
 
         public string GetAccountNameFromDn(string dn, DomainDetails domain, HostDetails host)
         {
+            base.Query.Clear();
             base.Query.Equal(_.x5, dn);
             var proxy =  base.Query.ExecuteOne(domain.Base, new[] { _.x12 }, SearchScope.Subtree, false);
 
             // Empty string when no entry matches the dn.
-            return proxy is not null ? host.Domain.Domain + _.x13 + proxy.GetPropertyValues(_.x12).FirstOrDefault() : string.Empty;
+            return proxy.DirectoryEntry is not null ? host.Domain.Domain + _.x13 + proxy.GetPropertyValues(_.x12).FirstOrDefault() : string.Empty;
         }
 
         public string GetRoot()

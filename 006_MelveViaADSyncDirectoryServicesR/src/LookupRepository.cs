@@ -95,14 +95,14 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
                 .ToArray());
         }
 
-        public void AddValues(string distinguishedName, ICollection<KeyValuePair<string, string>> attributes)
+        public void AddValues(string valueField, ICollection<KeyValuePair<string, string>> attributes)
         {
             // Builds one Add request per pair, and all of them go out in one Send.
             var requests = new List<DirectoryRequest>();
 
             foreach (var attribute in attributes)
             {
-                requests.Add(new ModifyRequest(attribute.Key , DirectoryAttributeOperation.Add, distinguishedName, attribute.Value));
+                requests.Add(new ModifyRequest(attribute.Key , DirectoryAttributeOperation.Add, valueField, attribute.Value));
             }
 
             Send(requests.ToArray());
