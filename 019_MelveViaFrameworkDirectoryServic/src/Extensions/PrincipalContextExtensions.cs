@@ -1,4 +1,5 @@
 using System.DirectoryServices.AccountManagement;
+using System.DirectoryServices.ActiveDirectory;
 using System.Runtime.Versioning;
 
 namespace MelveVia.Framework.DirectoryServices.Extensions
@@ -9,7 +10,8 @@ namespace MelveVia.Framework.DirectoryServices.Extensions
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
         public static void UpdateUnicodePasswordByDn(this PrincipalContext context, string dn, string password)
         {
-            using var up = UserPrincipal.FindByIdentity(context, IdentityType.DistinguishedName, dn);
+            using var up = UserPrincipal.FindByIdentity(context, IdentityType.DistinguishedName, dn)
+                ?? throw new ActiveDirectoryObjectNotFoundException($"User not found: {dn}");
             up.SetPassword(password);
         }
     }

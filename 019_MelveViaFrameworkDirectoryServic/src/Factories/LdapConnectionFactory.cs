@@ -26,14 +26,14 @@ namespace MelveVia.Framework.DirectoryServices.Factories
                     credential = new NetworkCredential(host.User, host.Password, host.Domain);
                     break;
                 case DirectoryServicesAuthenticationMode.Windows:
-                    ldap = new LdapDirectoryIdentifier($"{host.Port}");
+                    ldap = new LdapDirectoryIdentifier($"{host.HostName}:{host.Port}");
                     credential =
                         CredentialCache.DefaultCredentials.GetCredential(
-                            new Uri($"LDAP://{host.Port}"),
+                            new Uri($"LDAP://{host.HostName}:{host.Port}"),
                             "LDAP");
                     break;
                 case DirectoryServicesAuthenticationMode.Password:
-                    ldap = new LdapDirectoryIdentifier($"{host.Port}");
+                    ldap = new LdapDirectoryIdentifier($"{host.HostName}:{host.Port}");
                     credential = new NetworkCredential(host.User, host.Password, host.Domain);
                     break;
             }
@@ -45,7 +45,15 @@ namespace MelveVia.Framework.DirectoryServices.Factories
                 SessionOptions = {ProtocolVersion = 3, Signing = true, Sealing = true},
                 AuthType = AuthType.Negotiate
             };
-            conn.Bind(credential);
+            try
+            {
+                conn.Bind(credential);
+            }
+            catch
+            {
+                conn.Dispose();
+                throw;
+            }
             return conn;
         }
     }

@@ -18,7 +18,12 @@ namespace MelveVia.Framework.DirectoryServices.Helpers
             var root = entry;
             while (!root.Name.StartsWith("DC="))
             {
+                var child = root;
                 root = root.Parent;
+                if (child != entry)
+                {
+                    child.Dispose();
+                }
             }
 
             var queryBuilder = new LdapQueryBuilder();
@@ -29,7 +34,7 @@ namespace MelveVia.Framework.DirectoryServices.Helpers
             searcher.SearchScope = SearchScope.Subtree;
             searcher.Tombstone = false;
             searcher.PageSize = 1;
-            var result = searcher.FindAll();
+            using var result = searcher.FindAll();
             if (result.Count > 0)
             {
                 return result[0].GetDirectoryEntry();

@@ -38,8 +38,8 @@ namespace MelveVia.Framework.DirectoryServices.Proxies
 
             if (result is not null)
             {
-                DirectoryEntry de = result.GetDirectoryEntry();
-                var parent = de.Parent;
+                using DirectoryEntry de = result.GetDirectoryEntry();
+                using var parent = de.Parent;
                 parent.Children.Remove(de);
                 parent.CommitChanges();
                 ret = true;
@@ -67,8 +67,8 @@ namespace MelveVia.Framework.DirectoryServices.Proxies
 
             if (result is not null)
             {
-                DirectoryEntry de = result.GetDirectoryEntry();
-                var parent = de.Parent;
+                using DirectoryEntry de = result.GetDirectoryEntry();
+                using var parent = de.Parent;
                 parent.Children.Remove(de);
                 parent.CommitChanges();
                 ret = true;

@@ -55,6 +55,7 @@ namespace MelveVia.Framework.DirectoryServices.Repositories
         {
             Host = host;
             var proxy = _entryFactory.CreateConnection(host, @base);
+            Connection?.Dispose();
             Connection = new DirectoryConnectionProxy(proxy);
             Query.SetConnection(proxy);
         }
