@@ -122,9 +122,8 @@ namespace MelveVia.ADSync.Util
 				Log.Logger.Debug("Retry. Attempt '{AttemptNumber}'. Doing: '{ActionInto}'", retryCounter + 1, actionInfo);
 
 				// Blocks the current thread rather than awaiting, so the calling thread is held
-				// for the whole wait. The cap is RetryHelper.MAX_SLEEP_TIME, not the configured
-				// MaxSleep.
-				RetryHelper.Backoff(retryCounter, _config.SleepTime, RetryHelper.MAX_SLEEP_TIME);
+				// for the whole wait.
+				RetryHelper.Backoff(retryCounter, _config.SleepTime, _config.MaxSleep);
 				retryCounter++;
 			}
 		}

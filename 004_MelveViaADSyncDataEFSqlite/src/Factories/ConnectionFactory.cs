@@ -1,15 +1,14 @@
 using MelveVia.Framework.Extensions;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
-using System.IO;
 using System.Runtime.Versioning;
 
 namespace MelveVia.ADSync.Data.EF.Sqlite.Factories;
 [SupportedOSPlatform("windows")]
 internal static class ConnectionFactory {
     public static SqliteConnection BuildSqliteConnectionString(IConfiguration configuration, string dbPath, string? password) {
-        // Precedence for the path: dbPath, then SqliteOptions:DataPath, then the C drive root.
-        var path = dbPath.IsNotNullOrEmpty() ? dbPath : configuration.GetValue<string>("SqliteOptions:DataPath") ?? $"c:{Path.DirectorySeparatorChar}";
+        // Precedence for the path: dbPath, then SqliteOptions:DataPath, then adsync.db in the working folder.
+        var path = dbPath.IsNotNullOrEmpty() ? dbPath : configuration.GetValue<string>("SqliteOptions:DataPath") ?? "adsync.db";
         return new SqliteConnection(new SqliteConnectionStringBuilder {
             DataSource = path,
             Password = password ?? configuration.GetValue<string>("SqliteOptions:Password")
