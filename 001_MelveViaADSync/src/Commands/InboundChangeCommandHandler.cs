@@ -121,7 +121,7 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
                     // Attributes are merged only once the host has succeeded, so a failed host
                     // leaves no entries behind.
                     hostReturnValuesDic.AddOrUpdate(commandResult.ReturnAttributes);
-                    results = [.. results ?? [], .. commandResult.ObjectChangeResults];
+                    (results ??= []).AddRange(commandResult.ObjectChangeResults);
                     break;
                 }
                 catch (HostOfflineException e)

@@ -49,8 +49,9 @@ namespace MelveVia.Framework.DirectoryServices.Helpers
             // name "OU=A"; an escaped comma stays inside its RDN. A DC= first component becomes
             // domainDNS, any other a container.
             string type = dn.Substring(0, dn.IndexOf('=')).ToUpper() switch { "DC" => "domainDNS", "OU" => "organizationalUnit", _ => "container" };
-            DirectoryEntry parent = GetParent(entry, String.Join(",", Regex.Split(dn, @"(?<!\\),").Skip(1)), true);
-            string name = Regex.Split(dn, @"(?<!\\),").First().Trim();
+            var rdns = Regex.Split(dn, @"(?<!\\),");
+            DirectoryEntry parent = GetParent(entry, String.Join(",", rdns.Skip(1)), true);
+            string name = rdns.First().Trim();
             var createdEntry = parent.Children.Add(name, type);
             createdEntry.CommitChanges();
             return createdEntry;
