@@ -4,7 +4,7 @@
 // status and the decrypted response.
 // Usage: dotnet run --project stubs/Manage -- <request.xml> [serviceUrl]
 // The options file (sharedSecret, primaryDomain, certUrl) is $MANAGE_OPTIONS_FILE, else
-// 001_MelveViaADSync/Options/options.xml.
+// MelveVia.ADSync/Options/options.xml.
 using System.Net;
 using System.Text;
 using System.Xml.Linq;
@@ -16,7 +16,7 @@ if (args.Length == 0)
     Console.Error.WriteLine("Usage: Stubs.Manage <request.xml> [serviceUrl]");
     return 2;
 }
-var options = XElement.Load(Environment.GetEnvironmentVariable("MANAGE_OPTIONS_FILE") ?? "001_MelveViaADSync/Options/options.xml");
+var options = XElement.Load(Environment.GetEnvironmentVariable("MANAGE_OPTIONS_FILE") ?? "MelveVia.ADSync/Options/options.xml");
 string Option(string name) => options.Element(name)!.Value;
 var signer = new ManageSigner(Option("sharedSecret"));
 
