@@ -17,6 +17,6 @@ namespace MelveVia.Framework.Api.Commands
         /// <summary>
         /// ValueTask results should be awaited only once.
         /// </summary>
-        System.Threading.Tasks.ValueTask<TResult> ExecuteAsync(TCommand command);
+        ValueTask<TResult> ExecuteAsync(TCommand command);
     }
 }

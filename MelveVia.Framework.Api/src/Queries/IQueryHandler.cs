@@ -9,6 +9,6 @@ namespace MelveVia.Framework.Api.Queries
       where TQuery : IQuery
       where TResult : IQueryResult
     {
-        System.Threading.Tasks.ValueTask<TResult> ExecuteAsync(TQuery query);
+        ValueTask<TResult> ExecuteAsync(TQuery query);
     }
 }
