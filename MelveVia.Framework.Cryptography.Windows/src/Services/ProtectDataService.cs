@@ -11,7 +11,7 @@ namespace MelveVia.Framework.Cryptography.Windows.Services
     /// <summary>
     /// Provides methods for enrcyption/decryption of confidential data via <see cref="System.Security.Cryptography.ProtectedData"/>
     /// </summary>
-    [System.Runtime.Versioning.SupportedOSPlatform("windows")]
+    [SupportedOSPlatform("windows")]
     internal class ProtectDataService : IProtectDataService
     {
         /// <summary>
