@@ -32,7 +32,7 @@ namespace MelveVia.Framework.Validation.Extensions
             // was logged.
             if (result != null && result.IsValid == false)
             {
-                throw new ValidationException(MelveVia.Framework.Constants.Locale.Exceptions.Validation.ErrorsOccured, result?.Errors);
+                throw new ValidationException(MelveVia.Framework.Constants.Locale.Exceptions.Validation.ErrorsOccured, result.Errors);
             }
         }
     }
