@@ -71,13 +71,11 @@ internal class InboundChangeCommandHandler: IInboundChangeCommandHandler, IComma
         returnValues.Add(ChangeType.User, userReturnValues);
         returnValues.Add(ChangeType.Group, groupReturnValues);
 
-        InboundChangeCommandResult result = new()
+        return new InboundChangeCommandResult
         {
             ReturnValues = returnValues,
             ObjectChangeResults = objectChangeResults,
         };
-
-        return result;
     }
 
 
