@@ -17,12 +17,3 @@ namespace MelveVia.ADSync.Api.Services
         Task ClearCacheAsync();
     }
 }
-
-namespace MelveVia.ADSync.Api.Facades
-{
-    public interface IDataCacheFacade
-    {
-        Task<TailUpdate[]> CheckoutPreviousTailUpdatesAsync(string clientField, string[] sources);
-        Task AddPreviousTailUpdatesAsync(TailUpdate[] tailUpdates);
-    }
-}

@@ -3,17 +3,6 @@ using MelveVia.ADSync.Api.Models.Fields;
 using MelveVia.ADSync.Api.Values;
 using System.Threading.Tasks;
 
-namespace MelveVia.ADSync.Api.Facades
-{
-    public interface IDomainFacade
-    {
-        /// <summary>
-        /// The facade returns a Task while the service uses a ValueTask.
-        /// </summary>
-        Task<DomainDetails[]> GetDomainsAsync();
-    }
-}
-
 namespace MelveVia.ADSync.Api.Services
 {
     public interface IDomainDataService

@@ -12,11 +12,3 @@ namespace MelveVia.ADSync.Api.Facades
         IDictionary<HostDetails, HostStatus> TestHosts(IEnumerable<HostDetails> hosts);
     }
 }
-
-namespace MelveVia.ADSync.Api.Services
-{
-    public interface IHostService
-    {
-        IDictionary<HostDetails, HostStatus> TestHosts(IEnumerable<HostDetails> hosts);
-    }
-}

@@ -10,11 +10,3 @@ namespace MelveVia.ADSync.Api.Facades
         void UpdateUserPasswordUnicode(HostDetails hostDetails, string searchBase, string distinguishedName, string password);
     }
 }
-
-namespace MelveVia.ADSync.Api.Services
-{
-    public interface IUsersService
-    {
-        void UpdateUserPasswordUnicode(HostDetails hostDetails, string searchBase, string distinguishedName, string password);
-    }
-}
