@@ -16,9 +16,7 @@ namespace MelveVia.ADSync.Manage.Factories
 
       var parts = identifier.Id.Split('@');
 
-      var result = new ObjectIdentifier(identifier.Id, identifier.DistinguishedName, parts.First(), parts.Length == 2 ? parts.Last() : string.Empty, Array.Empty<byte>(), identifier.ObjectSid, Array.Empty<string>());
-
-      return result;
+      return new ObjectIdentifier(identifier.Id, identifier.DistinguishedName, parts.First(), parts.Length == 2 ? parts.Last() : string.Empty, Array.Empty<byte>(), identifier.ObjectSid, Array.Empty<string>());
     }
   }
 }
