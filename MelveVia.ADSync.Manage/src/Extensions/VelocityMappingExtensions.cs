@@ -9,27 +9,23 @@ namespace MelveVia.ADSync.Manage.Extensions
   {
     internal static MappingFieldBase<GroupField> CreateGroupLookupMappingField(this VelocityMapping velocityMapping)
     {
-      var groupLookupMappingField = new LookupMappingField<GroupField>
+      return new LookupMappingField<GroupField>
       {
         Field = velocityMapping.Name.UpperCaseFirstLetter().ToEnum<GroupField>(),
         Template = velocityMapping.Template,
         TrimWhitespace = velocityMapping.TrimWhiteSpace,
         EmptyAllowed = velocityMapping.EmptyAllowed
       };
-
-      return groupLookupMappingField;
     }
 
     internal static MappingFieldBase<GroupField> CreateMemberLookupMappingField(this VelocityMapping velocityMapping)
     {
-      var groupLookupMappingField = new MemberLookupMappingField {
+      return new MemberLookupMappingField {
         Field = velocityMapping.Name.UpperCaseFirstLetter().ToEnum<GroupField>(),
         Template = velocityMapping.Template,
         TrimWhitespace = velocityMapping.TrimWhiteSpace,
         EmptyAllowed = velocityMapping.EmptyAllowed
       };
-
-      return groupLookupMappingField;
     }
   }
 }
