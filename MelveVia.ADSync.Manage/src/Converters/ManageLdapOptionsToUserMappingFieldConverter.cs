@@ -26,9 +26,7 @@ namespace MelveVia.ADSync.Manage.Converters
             // list.
             var result = destination ?? new List<MappingFieldBase<UserField>>();
 
-            var addressListResult = result;
-
-            addressListResult.Add(new VelocityMappingField<UserField>
+            result.Add(new VelocityMappingField<UserField>
             {
                 Field = UserField.Velocity,
                 Mappings = source.Attributes.Where(x => x.Name != name).ToList()
