@@ -35,12 +35,10 @@ namespace MelveVia.ADSync.Manage.Strategies.Inbound
 
             var results = scopedFacade.Hosts.TestHosts(hosts);
 
-            var manageResult = new ManageResult
+            return new ManageResult
             {
                 Code = GetCode(results)
             };
-
-            return manageResult;
     
         }
 
