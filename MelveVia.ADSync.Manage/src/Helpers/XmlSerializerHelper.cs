@@ -13,14 +13,14 @@ namespace MelveVia.ADSync.Manage.Helpers
       namespaces.Add(string.Empty, string.Empty);
 
       var xmlSerializer = new XmlSerializer(typeof(T));
-      using var stringWriter = new MemoryStream();
-      using var xmlWriter = new XmlTextWriter(stringWriter, Encoding.UTF8);
+      using var memoryStream = new MemoryStream();
+      using var xmlWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
 
       xmlSerializer.Serialize(xmlWriter, value, namespaces);
-      stringWriter.Flush();
-      stringWriter.Position = 0;
+      memoryStream.Flush();
+      memoryStream.Position = 0;
 
-      using var streamReader = new StreamReader(stringWriter);
+      using var streamReader = new StreamReader(memoryStream);
       return streamReader.ReadToEnd();
     }
 
