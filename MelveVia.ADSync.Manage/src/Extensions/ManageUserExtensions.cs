@@ -57,9 +57,9 @@ namespace MelveVia.ADSync.Manage.Extensions
                 return null;
             }
 
-            var lastIndexOf = manageUser.Ou.LastIndexOf('-');
-            var urlDecode = lastIndexOf == -1 ? manageUser.Ou : manageUser.Ou[(lastIndexOf + 1)..];
-            return HttpUtility.UrlDecode(urlDecode);
+            var lastDashIndex = manageUser.Ou.LastIndexOf('-');
+            var lastOuPart = lastDashIndex == -1 ? manageUser.Ou : manageUser.Ou[(lastDashIndex + 1)..];
+            return HttpUtility.UrlDecode(lastOuPart);
         }
 
         public static string GetOuSlashPath(this ManageUser manageUser, string primaryDomain)
