@@ -34,10 +34,10 @@ namespace MelveVia.ADSync.Manage.Converters
                 }
                 else
                 {
-                    if (source.User!.Passwords!.TryGetFirst(sv => sv.Type == Constants.USER_PASSWORD, out var pwd2))
+                    if (source.User!.Passwords!.TryGetFirst(sv => sv.Type == Constants.USER_PASSWORD, out var userPassword))
                     {
                         _logger.Verbose("Password found");
-                        var decAES = pwd2.Value.DecryptAes(_options.Value.Manage.SharedSecret!);
+                        var decAES = userPassword.Value.DecryptAes(_options.Value.Manage.SharedSecret!);
 
                         var SHA = new SHA1Managed();
                         var hashSHA = SHA.ComputeHash(Encoding.UTF8.GetBytes(decAES!));
