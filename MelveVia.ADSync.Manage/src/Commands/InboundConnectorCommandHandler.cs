@@ -68,7 +68,7 @@ namespace MelveVia.ADSync.Manage.Commands
                     }
                     else
                     {
-                        response.Results.Add(new ManageResult { Code = 500, Message = $"Action type {action.Type} not supported" });
+                        response.Results.Add(new ManageResult { Code = Constants.CODE_FAILURE, Message = $"Action type {action.Type} not supported" });
                     }
                 }
 

@@ -30,10 +30,10 @@ namespace MelveVia.ADSync.Manage.Strategies.Inbound
             {
                 Log.Error(ex, "Failed to clear data cache");
 
-                return new ManageResult { Code = 500 };
+                return new ManageResult { Code = Constants.CODE_FAILURE };
             }
 
-            return new ManageResult { Code = 200 };
+            return new ManageResult { Code = Constants.CODE_SUCCESS };
         }
     }
 }

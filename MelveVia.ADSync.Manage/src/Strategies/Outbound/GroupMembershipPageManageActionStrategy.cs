@@ -56,12 +56,12 @@ namespace MelveVia.ADSync.Manage.Strategies.Outbound
                     QueueRecordType.GroupMembership, result.ExecutionId ?? Guid.Empty, action, result);
 
                 WriteTimeToDebugConsole.WriteTimeToConsole("      - Fetch & Generate member complete", false);
-                result.Code = 200;
+                result.Code = Constants.CODE_SUCCESS;
             }
             catch (Exception e)
             {
                 _logger.Error(e, "Manage failed to get page of group members");
-                result.Code = 500;
+                result.Code = Constants.CODE_FAILURE;
                 result.Message = e.Message;
             }
 

@@ -107,13 +107,13 @@ namespace MelveVia.ADSync.Manage.Strategies.Outbound
           manageResult.ExecutionId ?? Guid.Empty
         );
 
-        manageResult.Code = 200;
+        manageResult.Code = Constants.CODE_SUCCESS;
       }
       catch( Exception exc )
       {
         // The exception message is passed back to the caller in the result.
         _logger.Error( exc, "Execute Failed" );
-        manageResult.Code = 500;
+        manageResult.Code = Constants.CODE_FAILURE;
         manageResult.Message = exc.Message;
       }
 
