@@ -19,8 +19,8 @@ namespace MelveVia.ADSync.Manage.Extensions
         public static string GetRaw(this PublicCertificate publicCertificate)
         {
             return string.Join('\n',
-                publicCertificate.X509CertificateInPemFormat.Replace("-----BEGIN CERTIFICATE-----", string.Empty)
-                    .Replace("-----END CERTIFICATE-----", string.Empty)
+                publicCertificate.X509CertificateInPemFormat.Replace(Constants.BEGIN_CERTIFICATE, string.Empty)
+                    .Replace(Constants.END_CERTIFICATE, string.Empty)
                     .Replace("\r", string.Empty)
                     .Split('\n').Where(l => !string.IsNullOrEmpty(l)));
         }
@@ -37,7 +37,7 @@ namespace MelveVia.ADSync.Manage.Extensions
             {
                 // An empty hash algorithm defaults to SHA256withRSA.
                 verified = new X509CertificateParser().ReadCertificate(publicCertificate.GetBase64())
-                    .VerifySignature(stringToVerify, signature, String.IsNullOrEmpty(hashAlgorithm) ? "SHA256withRSA" : hashAlgorithm);
+                    .VerifySignature(stringToVerify, signature, String.IsNullOrEmpty(hashAlgorithm) ? Constants.SIGNATURE_ALGORITHM : hashAlgorithm);
             }
 
             return verified;

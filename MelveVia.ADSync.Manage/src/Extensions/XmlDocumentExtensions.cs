@@ -10,7 +10,7 @@ namespace MelveVia.ADSync.Manage.Extensions
     public static bool VerifySignature(this XmlDocument xmlDocument, AsymmetricAlgorithm key)
     {
       var signedXml = new SignedXml(xmlDocument);
-      var nodeList = xmlDocument.GetElementsByTagName("Signature");
+      var nodeList = xmlDocument.GetElementsByTagName(Constants.SIGNATURE_TAG);
 
       signedXml.LoadXml((XmlElement)nodeList[0]);
 

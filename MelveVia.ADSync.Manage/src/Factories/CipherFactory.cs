@@ -8,7 +8,7 @@ namespace MelveVia.ADSync.Manage.Factories
   {
     public static Org.BouncyCastle.Crypto.IBufferedCipher CreateAes(string key, bool forEncryption)
     {
-      var result = CipherUtilities.GetCipher("AES");
+      var result = CipherUtilities.GetCipher(Constants.AES);
 
       var bytes = Encoding.UTF8.GetBytes(key);
       var parameters = new KeyParameter(bytes);
