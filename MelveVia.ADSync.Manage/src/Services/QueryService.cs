@@ -102,8 +102,8 @@ namespace MelveVia.ADSync.Manage.Services
             {
                 {
                     ChangeType.Group,
-                    domains.SelectMany(schema => schema.GroupFilters.Select(f => f))
-                        .ToDictionary(_ => _.FilterId, v => manageAction.DeltaBookmark.HasValue ? manageAction.DeltaBookmark.ToString() : v.SeedBookmark)
+                    domains.SelectMany(domain => domain.GroupFilters.Select(f => f))
+                        .ToDictionary(filter => filter.FilterId, filter => manageAction.DeltaBookmark.HasValue ? manageAction.DeltaBookmark.ToString() : filter.SeedBookmark)
                 }
             };
             return Task.CompletedTask;
