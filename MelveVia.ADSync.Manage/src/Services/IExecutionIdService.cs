@@ -1,0 +1,9 @@
+using System;
+
+namespace MelveVia.ADSync.Manage.Services
+{
+    internal interface IExecutionIdService
+    {
+        Guid GetExecutionId();
+    }
+}
