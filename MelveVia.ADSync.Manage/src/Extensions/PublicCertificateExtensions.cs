@@ -8,7 +8,7 @@ namespace MelveVia.ADSync.Manage.Extensions
 {
     internal static class PublicCertificateExtensions
     {
-        public static byte[] GetBase64(this PublicCertificate publicCertificate)
+        public static byte[] GetDerBytes(this PublicCertificate publicCertificate)
         {
             return Convert.FromBase64String(publicCertificate.GetRaw());
         }
@@ -36,7 +36,7 @@ namespace MelveVia.ADSync.Manage.Extensions
             if (publicCertificate != null)
             {
                 // An empty hash algorithm defaults to SHA256withRSA.
-                verified = new X509CertificateParser().ReadCertificate(publicCertificate.GetBase64())
+                verified = new X509CertificateParser().ReadCertificate(publicCertificate.GetDerBytes())
                     .VerifySignature(stringToVerify, signature, String.IsNullOrEmpty(hashAlgorithm) ? Constants.SIGNATURE_ALGORITHM : hashAlgorithm);
             }
 

@@ -144,7 +144,7 @@ namespace MelveVia.ADSync.Manage.Validation
                 {
                     // Any failure while parsing the PEM or verifying is logged and reported as
                     // unverified, not thrown.
-                    var rsa = RsaCryptoServiceProviderFactory.CreateRsaCryptoServiceProviderFromPemBytes(vetCertificate.GetBase64());
+                    var rsa = RsaCryptoServiceProviderFactory.CreateRsaCryptoServiceProviderFromPemBytes(vetCertificate.GetDerBytes());
                     verified = context.Document.VerifySignature(rsa);
                 }
                 catch (Exception e)
