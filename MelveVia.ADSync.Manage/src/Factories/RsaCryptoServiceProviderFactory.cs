@@ -6,7 +6,7 @@ namespace MelveVia.ADSync.Manage.Factories
 {
   internal static class RsaCryptoServiceProviderFactory
   {
-    public static RSACryptoServiceProvider CreateRsaCryptoServiceProviderFromPemBytes(byte[] encodedCertificateBytes)
+    public static RSACryptoServiceProvider CreateRsaCryptoServiceProviderFromDerBytes(byte[] encodedCertificateBytes)
     {
       var publicKey = (RsaKeyParameters)PublicKeyFactory.CreateKey(encodedCertificateBytes);
       var parameters = new RSAParameters

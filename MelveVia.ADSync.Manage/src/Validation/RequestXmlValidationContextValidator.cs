@@ -144,7 +144,7 @@ namespace MelveVia.ADSync.Manage.Validation
                 {
                     // Any failure while parsing the PEM or verifying is logged and reported as
                     // unverified, not thrown.
-                    var rsa = RsaCryptoServiceProviderFactory.CreateRsaCryptoServiceProviderFromPemBytes(vetCertificate.GetDerBytes());
+                    var rsa = RsaCryptoServiceProviderFactory.CreateRsaCryptoServiceProviderFromDerBytes(vetCertificate.GetDerBytes());
                     verified = context.Document.VerifySignature(rsa);
                 }
                 catch (Exception e)
