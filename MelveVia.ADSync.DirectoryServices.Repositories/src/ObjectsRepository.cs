@@ -218,7 +218,7 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
 
         public void UpdateObjectPassword(string host, string distinguishedName, string password)
         {
-            using (var context = Host.ToPrincipleContext(host))
+            using (var context = Host.ToPrincipalContext(host))
             {
                 context.UpdateUnicodePasswordByDn(distinguishedName, password);
             }

@@ -46,7 +46,7 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
         {
             // The principal context is disposed once the password is written, even when the update
             // throws.
-            using (var context = Host.ToPrincipleContext(host))
+            using (var context = Host.ToPrincipalContext(host))
             {
                 context.UpdateUnicodePasswordByDn(distinguishedName, password);
             }

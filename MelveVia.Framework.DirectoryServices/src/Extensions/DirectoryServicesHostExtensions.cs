@@ -15,7 +15,7 @@ namespace MelveVia.Framework.DirectoryServices.Extensions
         
         [SupportedOSPlatform("windows")]
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-        public static PrincipalContext ToPrincipleContext(this DirectoryServicesHost host, string container)
+        public static PrincipalContext ToPrincipalContext(this DirectoryServicesHost host, string container)
         {
             return host.AuthenticationMode switch
             {
