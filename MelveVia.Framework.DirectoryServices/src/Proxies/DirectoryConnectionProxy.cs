@@ -20,14 +20,14 @@ namespace MelveVia.Framework.DirectoryServices.Proxies
         }
 
         [SupportedOSPlatform("windows")]
-        public bool TryRemoveChild(string key, string value, string distinguishedName)
+        public bool TryRemoveChild(string key, string value, string objectClass)
         {
             var ret = false;
             var queryBuilder = new LdapQueryBuilder();
             queryBuilder.Clear();
             queryBuilder.And();
             queryBuilder.Equal(key, value);
-            queryBuilder.Equal("objectClass", distinguishedName);
+            queryBuilder.Equal("objectClass", objectClass);
 
             using var searcher = new DirectorySearcher(_entry, queryBuilder.ToString(), new[] {key});
             searcher.CacheResults = false;
@@ -49,14 +49,14 @@ namespace MelveVia.Framework.DirectoryServices.Proxies
         }
 
         [SupportedOSPlatform("windows")]
-        public bool TryRemoveChild(string key, string value)
+        public bool TryRemoveChild(string objectSid, string objectClass)
         {
             var ret = false;
             var queryBuilder = new LdapQueryBuilder();
             queryBuilder.Clear();
             queryBuilder.And();
-            queryBuilder.Equal("objectSid", key);
-            queryBuilder.Equal("objectClass", value);
+            queryBuilder.Equal("objectSid", objectSid);
+            queryBuilder.Equal("objectClass", objectClass);
 
             using var searcher = new DirectorySearcher(_entry, queryBuilder.ToString(), new[] {"distinguishedName"});
             searcher.CacheResults = false;
