@@ -152,9 +152,9 @@ namespace MelveVia.Framework.DirectoryServices.Builders
             return $"{Query})";
         }
 
-        private DirectorySearcher CreateSearcher(string[] attributes, System.DirectoryServices.SearchScope scope, bool tombstone, string path, int pageSize)
+        private DirectorySearcher CreateSearcher(string[] attributes, System.DirectoryServices.SearchScope scope, bool tombstone, string filter, int pageSize)
         {
-            return new DirectorySearcher(DirectoryEntry, path, attributes.Where(c => c.IsNotNullOrEmpty()).ToArray())
+            return new DirectorySearcher(DirectoryEntry, filter, attributes.Where(c => c.IsNotNullOrEmpty()).ToArray())
             {
                 CacheResults = false,
                 SearchScope = scope,
