@@ -54,10 +54,10 @@ namespace MelveVia.Framework.DirectoryServices.Repositories
         public void Connect(DirectoryServicesHost host, string @base)
         {
             Host = host;
-            var proxy = _entryFactory.CreateConnection(host, @base);
+            var entry = _entryFactory.CreateConnection(host, @base);
             Connection?.Dispose();
-            Connection = new DirectoryConnectionProxy(proxy);
-            Query.SetConnection(proxy);
+            Connection = new DirectoryConnectionProxy(entry);
+            Query.SetConnection(entry);
         }
         
         
