@@ -16,7 +16,7 @@ namespace MelveVia.Framework.DirectoryServices.Factories
         /// </summary>
         public DirectoryContext CreateContext(DirectoryServicesHost host)
         {
-            var context = host.AuthenticationMode switch
+            return host.AuthenticationMode switch
             {
                 DirectoryServicesAuthenticationMode.Manual => new DirectoryContext(
                     DirectoryContextType.DirectoryServer, $"{host.HostName}:{host.Port}", host.GetUserWithDomain(),
@@ -27,8 +27,6 @@ namespace MelveVia.Framework.DirectoryServices.Factories
                     host.User, host.Password),
                 _ => new DirectoryContext(DirectoryContextType.Forest)
             };
-
-            return context;
         }
     }
 }
