@@ -16,12 +16,12 @@ namespace MelveVia.Framework.DirectoryServices.Extensions
             string[] attributes)
         {
             var result = new List<IDictionary<string, string[]>>();
-            foreach (SearchResult results in source)
+            foreach (SearchResult searchResult in source)
             {
                 var resultDictionary = new Dictionary<string, string[]>();
                 foreach (string attribute in attributes)
                 {
-                    var values = results.Properties[attribute].Cast<object>().Select(o => o.GetPropertyValueStringArray())
+                    var values = searchResult.Properties[attribute].Cast<object>().Select(o => o.GetPropertyValueStringArray())
                         .ToArray();
                     // Each raw value yields a string array; these are flattened into a single
                     // array per attribute.
