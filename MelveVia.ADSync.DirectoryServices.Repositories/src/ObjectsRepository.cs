@@ -234,13 +234,13 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
         }
 
         public IDirectoryEntryProxy AddObject(
-            string from, string distinguishedName, 
-            string attributeKey,
-            bool skipIfExists)
+            string distinguishedName, string objectClass, 
+            string parentDn,
+            bool autoCreatePath)
         {
             var added = Connection.AddChild(
-                from, distinguishedName, 
-                attributeKey, skipIfExists);
+                distinguishedName, objectClass, 
+                parentDn, autoCreatePath);
 
             // Changes are committed before the entry is returned, so the caller gets the object
             // already written.
