@@ -172,12 +172,12 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
 
         public void DeleteObject(
             string searchBase, 
-            string classField,
+            string idField,
             string idValue, 
             ObjectClass objectClassType,
             string objectSidString = null)
         {
-            // A known SID takes precedence over the classField and idValue lookup.
+            // A known SID takes precedence over the idField and idValue lookup.
             if (objectSidString != null)
             {
                 Connection.TryRemoveChild(objectSidString, objectClassType.PrimaryClass);
@@ -185,7 +185,7 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
                 return;
             }
 
-            Connection.TryRemoveChild(classField, idValue, objectClassType.PrimaryClass);
+            Connection.TryRemoveChild(idField, idValue, objectClassType.PrimaryClass);
         }
 
         public IList<IDictionary<string, string[]>> GetObjects(
