@@ -216,9 +216,9 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
             return Query.Execute(searchBase, attributes, SearchScope.Subtree, false);
         }
 
-        public void UpdateObjectPassword(string host, string distinguishedName, string password)
+        public void UpdateObjectPassword(string searchBase, string distinguishedName, string password)
         {
-            using (var context = Host.ToPrincipalContext(host))
+            using (var context = Host.ToPrincipalContext(searchBase))
             {
                 context.UpdateUnicodePasswordByDn(distinguishedName, password);
             }

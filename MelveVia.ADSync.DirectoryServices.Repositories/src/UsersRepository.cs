@@ -42,11 +42,11 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
             return Query.Execute(searchBase, attributes, SearchScope.Subtree, false);
         }
 
-        public void UpdateUserPasswordUnicode(string host, string distinguishedName, string password)
+        public void UpdateUserPasswordUnicode(string searchBase, string distinguishedName, string password)
         {
             // The principal context is disposed once the password is written, even when the update
             // throws.
-            using (var context = Host.ToPrincipalContext(host))
+            using (var context = Host.ToPrincipalContext(searchBase))
             {
                 context.UpdateUnicodePasswordByDn(distinguishedName, password);
             }
