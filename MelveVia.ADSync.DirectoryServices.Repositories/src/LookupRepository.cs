@@ -33,18 +33,18 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
 
         public IList<IDictionary<string, string[]>> LookupMany(
             string searchBase, 
-            string classField, 
-            string classValue, 
-            string idField, 
-            params string[] idValue)
+            string identifierField, 
+            string valueField, 
+            string identifier, 
+            params string[] attributes)
         {
             Query.Clear();
 
-            Query.Equal(classField, idField);
+            Query.Equal(identifierField, identifier);
 
             return Query.Execute(
                 searchBase,
-                idValue.Union(new []{classField, classValue}).ToArray(),
+                attributes.Union(new []{identifierField, valueField}).ToArray(),
                 SearchScope.Subtree,
                 false);
         }
@@ -56,27 +56,27 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
         /// </summary>
         public  IEnumerable<IDictionary<string, string[]>> Lookup(
             string searchBase, 
-            string classField, 
-            string classValue, 
-            string idField, 
-            params string[] idValue)
+            string identifierField, 
+            string valueField, 
+            string identifier, 
+            params string[] attributes)
         {
             Query.Clear();
 
-            Query.Equal(classField, idField);
+            Query.Equal(identifierField, identifier);
 
-            // The attributes requested are the params values plus classField and classValue. Union
+            // The attributes requested are the params values plus identifierField and valueField. Union
             // drops duplicates.
             var results =
                 Query.ExecuteEntries(searchBase, 
-                    idValue.Union(new []{classField, classValue}).ToArray(),
+                    attributes.Union(new []{identifierField, valueField}).ToArray(),
                     SearchScope.Subtree,
                     false);
 
-            var attributes = idValue.Union(new []{classField, classValue}).ToArray();
+            var requestedAttributes = attributes.Union(new []{identifierField, valueField}).ToArray();
             foreach (SearchResult result in results)
             {
-                yield return result.ToDictionary(attributes);
+                yield return result.ToDictionary(requestedAttributes);
                 
             }
 
