@@ -82,15 +82,13 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
 
         }
 
-        public void DeleteValues(string idField, IEnumerable<string> idValues)
+        public void DeleteValues(string valueField, IEnumerable<string> distinguishedNames)
         {
-            var deleteIdField = idField;
-
             // Sends one ModifyRequest per value, all in a single Send call. Each request deletes
-            // every value of deleteIdField on that entry.
+            // every value of valueField on that entry.
             Send(
-                idValues.Select(
-                    idValue => new ModifyRequest(idValue , DirectoryAttributeOperation.Delete, deleteIdField))
+                distinguishedNames.Select(
+                    distinguishedName => new ModifyRequest(distinguishedName , DirectoryAttributeOperation.Delete, valueField))
                 .Cast<DirectoryRequest>()
                 .ToArray());
         }
