@@ -93,14 +93,14 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
                 .ToArray());
         }
 
-        public void AddValues(string valueField, ICollection<KeyValuePair<string, string>> attributes)
+        public void AddValues(string valueField, ICollection<KeyValuePair<string, string>> updateValues)
         {
             // Builds one Add request per pair, and all of them go out in one Send.
             var requests = new List<DirectoryRequest>();
 
-            foreach (var attribute in attributes)
+            foreach (var updateValue in updateValues)
             {
-                requests.Add(new ModifyRequest(attribute.Key , DirectoryAttributeOperation.Add, valueField, attribute.Value));
+                requests.Add(new ModifyRequest(updateValue.Key , DirectoryAttributeOperation.Add, valueField, updateValue.Value));
             }
 
             Send(requests.ToArray());
