@@ -18,8 +18,8 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
     [ExcludeFromCodeCoverage]
     internal class DomainRepository : DirectoryRepositoryBase, IDomainRepository
     {
-        public DomainRepository(IDirectoryEntryFactory directoryEntryProxyFactory, ILdapConnectionFactory ldapConnectionFactory, ILdapQueryBuilder ldapQueryBuilder, IDirectoryContextFactory directoryContextFactory) :
-            base(directoryEntryProxyFactory, ldapConnectionFactory, ldapQueryBuilder, directoryContextFactory)
+        public DomainRepository(IDirectoryEntryFactory directoryEntryFactory, ILdapConnectionFactory ldapConnectionFactory, ILdapQueryBuilder ldapQueryBuilder, IDirectoryContextFactory directoryContextFactory) :
+            base(directoryEntryFactory, ldapConnectionFactory, ldapQueryBuilder, directoryContextFactory)
         { }
 
         /// <summary>

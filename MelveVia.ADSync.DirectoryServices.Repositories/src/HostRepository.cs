@@ -15,7 +15,7 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
     [SupportedOSPlatform("windows")]
     internal class HostRepository : DirectoryRepositoryBase, IHostRepository
     {
-        public HostRepository(IDirectoryEntryFactory directoryEntryProxyFactory, ILdapConnectionFactory ldapConnectionFactory, ILdapQueryBuilder ldapQueryBuilder, IDirectoryContextFactory directoryContextFactory) : base(directoryEntryProxyFactory, ldapConnectionFactory, ldapQueryBuilder, directoryContextFactory)
+        public HostRepository(IDirectoryEntryFactory directoryEntryFactory, ILdapConnectionFactory ldapConnectionFactory, ILdapQueryBuilder ldapQueryBuilder, IDirectoryContextFactory directoryContextFactory) : base(directoryEntryFactory, ldapConnectionFactory, ldapQueryBuilder, directoryContextFactory)
         { }
 
         /// <summary>
