@@ -40,9 +40,9 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
         /// </summary>
         public List<string> GetAttributes(DirectoryItemTypes type, List<string> attrs)
         {
-            using var us = ActiveDirectorySchema.GetSchema(CreateContext());
+            using var schema = ActiveDirectorySchema.GetSchema(CreateContext());
 
-            foreach (ActiveDirectorySchemaProperty prop in us.FindAllProperties())
+            foreach (ActiveDirectorySchemaProperty prop in schema.FindAllProperties())
             {
                 attrs.Add(prop.Name);
             }
@@ -51,7 +51,7 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
             // Parts are not trimmed, and FindClass throws when a class is not found.
             foreach (string cn in type.ToDescription().Split(','))
             {
-                ActiveDirectorySchemaClass cls = us.FindClass(cn);
+                ActiveDirectorySchemaClass cls = schema.FindClass(cn);
 
                 foreach (ActiveDirectorySchemaProperty prop in cls.GetAllProperties())
                 {
