@@ -59,7 +59,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                         {
                             this._logger.Verbose("USER '{OldName}' FOUND. RENAMING TO '{NewName}'...", rename.OldObjectIdentifier.Name, rename.ObjectIdentifier.Name);
                             var existingUser = this._objectsRepository.GetObject(filter.SearchBase,
-                                X500Naming.L, new[] {filter.IdentifierField},
+                                X500Naming.DistinguishedName, new[] {filter.IdentifierField},
                                 existingUserDn);
                             // Changes only the CN relative name. The identifier attribute is
                             // updated separately below.
@@ -152,7 +152,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
 
                             this._logger.Verbose("USER '{OldName}' FOUND. MOVING TO '{OuBase}'...", move.OldObjectIdentifier.Name, ouBase);
 
-                            this._objectsRepository.GetObject(filter.SearchBase, X500Naming.L, new []{ filter.IdentifierField }, existingUserDn)
+                            this._objectsRepository.GetObject(filter.SearchBase, X500Naming.DistinguishedName, new []{ filter.IdentifierField }, existingUserDn)
                                 .MoveTo(ouBase, filter.AutoCreatePath);
                         }
                         else
@@ -219,7 +219,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                 {
                     // The identifier field is added to the fetched properties, but only
                     // propertiesToGet is copied into the returned dictionary.
-                    var user = this._objectsRepository.GetObject(filter.SearchBase, X500Naming.L, propertiesToGet.Append(filter.IdentifierField).ToArray(), correctDn);
+                    var user = this._objectsRepository.GetObject(filter.SearchBase, X500Naming.DistinguishedName, propertiesToGet.Append(filter.IdentifierField).ToArray(), correctDn);
                     returnList.Add(item.ObjectIdentifier.Identifier, user.ToDictionary(propertiesToGet));
                 }
             }
@@ -309,7 +309,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                         : item.ObjectIdentifier.DistinguishedName;
                     // Looks up one DN at a time. A hit takes the first value returned, which
                     // assumes the repository returns at most the one requested entry.
-                    var existingUsers = this._objectsRepository.GetExistingDns(group.Key, X500Naming.L, objectClass, new[] { identifier });
+                    var existingUsers = this._objectsRepository.GetExistingDns(group.Key, X500Naming.DistinguishedName, objectClass, new[] { identifier });
 
                     if (existingUsers.ContainsKey(identifier))
                     {
@@ -423,7 +423,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
             {
                 // The loaded properties include the fixed naming fields, the country fields and
                 // every client field of the mappings. A null mapping contributes nothing.
-                var appendProperties = new[] { X500Naming.L, X500Naming.Fields }
+                var appendProperties = new[] { X500Naming.DistinguishedName, X500Naming.ObjectSid }
                     .Union(Constants.CountryFields).Union(mappingFieldConfigurations.SelectMany(mz => mz?.ClientFields ?? Array.Empty<string>()))
                     .Distinct()
                     .ToArray();
@@ -518,7 +518,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
         public IList<IDictionary<string, string[]>> GetMembers(FilterBase filter, string ldapGroupFilter, IEnumerable<string> propertiesToSearch)
         {
             // PrimaryGroupToken is here to grab built in groups like domain users and comparing them to rid in primary group number on users.
-            return this._objectsRepository.GetObjects(filter.SearchBase, new[] {X500Naming.L, X500Naming.CN, X500Naming.Member, X500Naming.GroupName, X500Naming.PrimaryGroupToken }
+            return this._objectsRepository.GetObjects(filter.SearchBase, new[] {X500Naming.DistinguishedName, X500Naming.CN, X500Naming.Member, X500Naming.ObjectSid, X500Naming.PrimaryGroupToken }
                 .Union(propertiesToSearch).ToArray(), X500Naming.Member, new[] {ldapGroupFilter});
         }
 
@@ -535,7 +535,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
 
             Log.Logger.Debug("MEMBER DN {@ar1}", memberDn);
 
-            var group = this._objectsRepository.GetObject(filter.Domain.Base, X500Naming.L, new[] { X500Naming.Member }, groupDn);
+            var group = this._objectsRepository.GetObject(filter.Domain.Base, X500Naming.DistinguishedName, new[] { X500Naming.Member }, groupDn);
 
             Log.Logger.Debug("GROUP BEING MODIFIED {@ar1}", group?.Path);
 
@@ -562,7 +562,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
 
             Log.Logger.Debug("MEMBER DN {@ar1}", memberDn);
 
-            var group = this._objectsRepository.GetObject(filter.Domain.Base, X500Naming.L, new[] {X500Naming.Member}, groupDn);
+            var group = this._objectsRepository.GetObject(filter.Domain.Base, X500Naming.DistinguishedName, new[] {X500Naming.Member}, groupDn);
 
             Log.Logger.Debug("GROUP BEING MODIFIED {@ar1}", group?.Path);
 

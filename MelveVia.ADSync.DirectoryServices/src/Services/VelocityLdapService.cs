@@ -65,8 +65,8 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                 var suffix = index == 0 ? string.Empty : index.ToString();
                 var name = nameOfLength(MaxLength - suffix.Length) + suffix;
 
-                if (_lookupRepository.LookupMany(@base, Constants.Name, X500Naming.L, name)
-                    .All(x => string.Equals(x[X500Naming.L].FirstOrDefault(), distinguishedName, StringComparison.OrdinalIgnoreCase)))
+                if (_lookupRepository.LookupMany(@base, Constants.Name, X500Naming.DistinguishedName, name)
+                    .All(x => string.Equals(x[X500Naming.DistinguishedName].FirstOrDefault(), distinguishedName, StringComparison.OrdinalIgnoreCase)))
                 {
                     return name;
                 }
