@@ -6,7 +6,7 @@ namespace MelveVia.ADSync.DirectoryServices
     /// </summary>
     internal static class Constants
     {
-        public const string Name = "sAMAccountName";
+        public const string AccountName = "sAMAccountName";
         public const string CountryField = "c";
         public const string CountryNumericField = "countryCode";
         public const string CountryFullNameField = "co";

@@ -65,7 +65,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                 var suffix = index == 0 ? string.Empty : index.ToString();
                 var name = nameOfLength(MaxLength - suffix.Length) + suffix;
 
-                if (_lookupRepository.LookupMany(@base, Constants.Name, X500Naming.DistinguishedName, name)
+                if (_lookupRepository.LookupMany(@base, Constants.AccountName, X500Naming.DistinguishedName, name)
                     .All(x => string.Equals(x[X500Naming.DistinguishedName].FirstOrDefault(), distinguishedName, StringComparison.OrdinalIgnoreCase)))
                 {
                     return name;

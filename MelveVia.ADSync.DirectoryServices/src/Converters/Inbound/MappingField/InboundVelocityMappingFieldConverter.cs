@@ -83,7 +83,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                                                              j => j.Name switch
                                                              {
                                                                  "cn" => 2,
-                                                                 Constants.Name => 1,
+                                                                 Constants.AccountName => 1,
                                                                  _ => 0
                                                              }))
             {
@@ -164,7 +164,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                 // values.
                 if (!result.IsNullOrEmpty() || mapping.EmptyAllowed)
                 {
-                    if (mapping.Name.Equals(Constants.Name, StringComparison.InvariantCultureIgnoreCase))
+                    if (mapping.Name.Equals(Constants.AccountName, StringComparison.InvariantCultureIgnoreCase))
 
                     {
                         result = MapperExtensions.GetAccountName(mapper, context, entry, result);
