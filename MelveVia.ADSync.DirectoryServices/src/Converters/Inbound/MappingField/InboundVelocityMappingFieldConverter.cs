@@ -69,7 +69,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                                               .Mappings
                                               .Where(j => j.ShouldApply(context.ChangeValue.ActionType));
 
-            var template = new TemplateQuery
+            var query = new TemplateQuery
             {
                 InjectedObjects = VelocityContextFactory.Create(context, entry)
             };
@@ -87,7 +87,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                                                                  _ => 0
                                                              }))
             {
-                ConvertMapping(context: context, entry: entry, query: template, mapping: mapping);
+                ConvertMapping(context: context, entry: entry, query: query, mapping: mapping);
             }
 
             return entry;
