@@ -299,8 +299,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
             bool isUpdate, IDictionary<ChangeEnvelope<T>, string> foundUsers)
             where T : Enum
         {
-            var dnFilter = filter;
-            foreach (var group in filteredList.GroupBy(x => x.ObjectIdentifier.GetOuBase(dnFilter.Domain.Base)))
+            foreach (var group in filteredList.GroupBy(x => x.ObjectIdentifier.GetOuBase(filter.Domain.Base)))
             {
                 foreach (var item in group)
                 {
