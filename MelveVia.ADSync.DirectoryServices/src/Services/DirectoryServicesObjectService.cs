@@ -303,14 +303,14 @@ namespace MelveVia.ADSync.DirectoryServices.Services
             {
                 foreach (var item in group)
                 {
-                    var identifier = isUpdate
+                    var distinguishedName = isUpdate
                         ? item.OldObjectIdentifier.DistinguishedName
                         : item.ObjectIdentifier.DistinguishedName;
                     // Looks up one DN at a time. A hit takes the first value returned, which
                     // assumes the repository returns at most the one requested entry.
-                    var existingUsers = this._objectsRepository.GetExistingDns(group.Key, X500Naming.DistinguishedName, objectClass, new[] { identifier });
+                    var existingUsers = this._objectsRepository.GetExistingDns(group.Key, X500Naming.DistinguishedName, objectClass, new[] { distinguishedName });
 
-                    if (existingUsers.ContainsKey(identifier))
+                    if (existingUsers.ContainsKey(distinguishedName))
                     {
                         foundUsers.AddOrUpdate(item, existingUsers.Values.First());
                     }
