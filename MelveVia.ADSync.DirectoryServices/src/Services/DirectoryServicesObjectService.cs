@@ -360,9 +360,9 @@ namespace MelveVia.ADSync.DirectoryServices.Services
         {
             var processedChanges = new List<ObjectChangeResult>();
 
-            foreach (var user in changeList.Where(x => x.ActionType == ChangeActionType.Deletion).ToArray())
+            foreach (var change in changeList.Where(x => x.ActionType == ChangeActionType.Deletion).ToArray())
             {
-                var objectIdentifier = user.ObjectIdentifier;
+                var objectIdentifier = change.ObjectIdentifier;
 
                 try
                 {
@@ -376,9 +376,9 @@ namespace MelveVia.ADSync.DirectoryServices.Services
 
                     processedChanges.Add(new ObjectChangeResult
                     {
-                        ActionType = user.ActionType,
-                        Identifier = user.ObjectIdentifier,
-                        OldIdentifier = user.OldObjectIdentifier,
+                        ActionType = change.ActionType,
+                        Identifier = change.ObjectIdentifier,
+                        OldIdentifier = change.OldObjectIdentifier,
                         Status = ObjectChangeStatus.Success
                     });
                 }
@@ -389,9 +389,9 @@ namespace MelveVia.ADSync.DirectoryServices.Services
 
                     processedChanges.Add(new ObjectChangeResult
                     {
-                        ActionType = user.ActionType,
-                        Identifier = user.ObjectIdentifier,
-                        OldIdentifier = user.OldObjectIdentifier,
+                        ActionType = change.ActionType,
+                        Identifier = change.ObjectIdentifier,
+                        OldIdentifier = change.OldObjectIdentifier,
                         Status = ObjectChangeStatus.Failure,
                         Exception = e
                     });
