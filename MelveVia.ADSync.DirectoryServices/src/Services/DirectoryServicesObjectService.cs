@@ -514,11 +514,11 @@ namespace MelveVia.ADSync.DirectoryServices.Services
             this._objectsRepository.Connect(this._mapper.Map<DirectoryServicesHost>(connection), divisionBase);
         }
 
-        public IList<IDictionary<string, string[]>> GetMembers(FilterBase filter, string ldapGroupFilter, IEnumerable<string> propertiesToSearch)
+        public IList<IDictionary<string, string[]>> GetMembers(FilterBase filter, string distinguishedName, IEnumerable<string> propertiesToSearch)
         {
             // PrimaryGroupToken is here to grab built in groups like domain users and comparing them to rid in primary group number on users.
             return this._objectsRepository.GetObjects(filter.SearchBase, new[] {X500Naming.DistinguishedName, X500Naming.CN, X500Naming.Member, X500Naming.ObjectSid, X500Naming.PrimaryGroupToken }
-                .Union(propertiesToSearch).ToArray(), X500Naming.Member, new[] {ldapGroupFilter});
+                .Union(propertiesToSearch).ToArray(), X500Naming.Member, new[] {distinguishedName});
         }
 
         /// <summary>
