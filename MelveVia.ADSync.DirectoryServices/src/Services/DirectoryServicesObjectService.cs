@@ -423,7 +423,7 @@ namespace MelveVia.ADSync.DirectoryServices.Services
                 // The loaded properties include the fixed naming fields, the country fields and
                 // every client field of the mappings. A null mapping contributes nothing.
                 var appendProperties = new[] { X500Naming.DistinguishedName, X500Naming.ObjectSid }
-                    .Union(Constants.CountryFields).Union(mappingFieldConfigurations.SelectMany(mz => mz?.ClientFields ?? Array.Empty<string>()))
+                    .Union(Constants.CountryFields).Union(mappingFieldConfigurations.SelectMany(m => m?.ClientFields ?? Array.Empty<string>()))
                     .Distinct()
                     .ToArray();
 
