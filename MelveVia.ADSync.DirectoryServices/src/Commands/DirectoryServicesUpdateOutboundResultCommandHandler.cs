@@ -56,13 +56,13 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
                     command.Deleted ? DistinguishedNameHelper.GetDeletedDn(command.Filter.SearchBase) : command.Filter.SearchBase
                 );
 
-                var entry = command.Deleted
+                var entries = command.Deleted
                     ? _objectsRepository.GetDeleted(command.Query, command.Filter, command.MappingFields)
                     : _objectsRepository.GetChanged(command.Query, command.Filter, command.MappingFields);
 
                 // With no entries, nothing is recorded and no bookmarks change; the method still
                 // completes normally.
-                if (entry.Count > 0)
+                if (entries.Count > 0)
                 {
                     var bookmarks = new List<TemporaryBookmarks>();
 
@@ -71,7 +71,7 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
                     // Identifiers are gathered sequentially before the parallel pass, so
                     // ChangedIdentifiers keeps the entry order and its list under FilterId is
                     // shared by all entries.
-                    foreach (var e in entry)
+                    foreach (var e in entries)
                     {
                         // objectSid arrives as an array of byte strings, so it is turned into its
                         // string form rather than taken as the first value.
@@ -88,7 +88,7 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
                     // Falls back to 3 when no positive limit is configured.
                     var maximumParallelism = GetMaximumParallelism(command);
                     WriteTimeToDebugConsole.WriteTimeToConsole($"Running Process with Maximum Parallelism of {maximumParallelism}");
-                    Parallel.ForEach(entry, new ParallelOptions()
+                    Parallel.ForEach(entries, new ParallelOptions()
                     {
                         MaxDegreeOfParallelism = maximumParallelism
                     }, e =>
