@@ -46,27 +46,27 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
                 case GroupField.MemberAdd:
                     // The member DN is resolved through the facade from the filter and the
                     // change's member identifier before the entry is touched.
-                    var fieldFrom = scopedFacade.Objects.GetMemberDn(context.Filter, context.Change.MemberIdentifier);
+                    var addedMemberDn = scopedFacade.Objects.GetMemberDn(context.Filter, context.Change.MemberIdentifier);
 
                     // Adding only when the DN is absent keeps the member list free of duplicates
                     // and makes a repeated add change a no-op.
                     if (!entry.HasProperty("member")
-                        || entry.GetPropertyValues("member").All(j => j != fieldFrom))
+                        || entry.GetPropertyValues("member").All(j => j != addedMemberDn))
                     {
-                        entry.AddPropertyValue("member", fieldFrom);
+                        entry.AddPropertyValue("member", addedMemberDn);
                     }
 
                     break;
 
                 case GroupField.MemberRemove:
-                    var fieldTo = scopedFacade.Objects.GetMemberDn(context.Filter, context.Change.MemberIdentifier);
+                    var removedMemberDn = scopedFacade.Objects.GetMemberDn(context.Filter, context.Change.MemberIdentifier);
 
                     // Removing only when the DN is present turns a repeated or stale remove change
                     // into a no-op.
                     if (entry.HasProperty("member")
-                        && entry.GetPropertyValues("member").Any(j => j == fieldTo))
+                        && entry.GetPropertyValues("member").Any(j => j == removedMemberDn))
                     {
-                        entry.RemovePropertyValue("member", fieldTo);
+                        entry.RemovePropertyValue("member", removedMemberDn);
                     }
 
                     break;
