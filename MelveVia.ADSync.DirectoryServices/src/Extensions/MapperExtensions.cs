@@ -18,29 +18,29 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
          */
         internal static string GetAccountName<T>(this IMapper source, InboundVelocityMappingContext<T> context, IDirectoryEntryProxy entry, string username) where T : System.Enum
         {
-            AccountNameMappingContext accountNameMapper;
+            AccountNameMappingContext accountNameContext;
 
             switch (context.Filter.Domain.AccountNameGeneration.Type)
             {
                 case AccountNameGenerationType.Truncate:
-                    accountNameMapper = new AccountNameMappingContext<TruncatedAccountNameGeneration>();
+                    accountNameContext = new AccountNameMappingContext<TruncatedAccountNameGeneration>();
                     break;
 
                 case AccountNameGenerationType.TruncateDelimited:
-                    accountNameMapper = new AccountNameMappingContext<TruncatedDelimitedAccountNameGeneration>();
+                    accountNameContext = new AccountNameMappingContext<TruncatedDelimitedAccountNameGeneration>();
                     break;
                 default:
-                    accountNameMapper = new AccountNameMappingContext<ShortAccountNameGeneration>();
+                    accountNameContext = new AccountNameMappingContext<ShortAccountNameGeneration>();
                     break;
             }
 
-            accountNameMapper.Filter = context.Filter;
+            accountNameContext.Filter = context.Filter;
             // The entry must already have a distinguishedName, because First throws when there is
             // none.
-            accountNameMapper.DistinguishedName = entry.GetPropertyValues("distinguishedName").First();
-            accountNameMapper.Username = username;
+            accountNameContext.DistinguishedName = entry.GetPropertyValues("distinguishedName").First();
+            accountNameContext.Username = username;
 
-            username = source.Map<AccountNameResult>(accountNameMapper).Value;
+            username = source.Map<AccountNameResult>(accountNameContext).Value;
 
             return username;
         }
