@@ -40,9 +40,7 @@ namespace MelveVia.ADSync.DirectoryServices.Extensions
             accountNameContext.DistinguishedName = entry.GetPropertyValues("distinguishedName").First();
             accountNameContext.Username = username;
 
-            username = source.Map<AccountNameResult>(accountNameContext).Value;
-
-            return username;
+            return source.Map<AccountNameResult>(accountNameContext).Value;
         }
     }
 }
