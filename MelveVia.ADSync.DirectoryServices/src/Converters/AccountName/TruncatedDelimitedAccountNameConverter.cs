@@ -27,7 +27,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.AccountName
 
             // The delimiter and maximum index are read from the domain's generation settings,
             // which this mapping expects to be of the delimited kind.
-            var domain = source.Filter.Domain.AccountNameGeneration as TruncatedDelimitedAccountNameGeneration;
+            var generation = source.Filter.Domain.AccountNameGeneration as TruncatedDelimitedAccountNameGeneration;
 
             // Sets the service's domain state before generating the name.
             _velocityLdapService.SetDomain(source.Filter.Domain);
@@ -36,8 +36,8 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.AccountName
                 source.Filter.Domain.Base,
                 source.Username,
                 source.DistinguishedName,
-                domain.Delimiter,
-                domain.MaxIndex
+                generation.Delimiter,
+                generation.MaxIndex
             );
 
             return result;
