@@ -77,18 +77,16 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
             return sid;
 
             // Folds bytes most-significant first: {0x01, 0x00} gives 256; an empty array gives 0.
-            static long ConvertBigEndianByteArrayToInt64(byte[] x)
+            static long ConvertBigEndianByteArrayToInt64(byte[] bytes)
             {
-                if (x.Length == 0)
+                if (bytes.Length == 0)
                 {
                     return 0;
                 }
 
-                var y = x.Skip(1);
+                var rest = bytes.Skip(1);
 
-                var z = y.Aggregate(seed: (long)x.First(), func: (a, b) => (a * 256) + b);
-
-                return z;
+                return rest.Aggregate(seed: (long)bytes.First(), func: (a, b) => (a * 256) + b);
             }
         }
 
