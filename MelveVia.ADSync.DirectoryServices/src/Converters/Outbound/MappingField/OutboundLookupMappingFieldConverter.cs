@@ -91,7 +91,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Outbound.MappingField
 
             // Each line of the template output becomes one value; the split options come from the
             // mapping field, e.g. whether empty lines are dropped.
-            ChangeValueEnvelope result = new (
+            return new ChangeValueEnvelope(
                                            new LookupChangeValue<TField>(
                                                                          context.MappingField.Field,
                                                                          queryResult.Value
@@ -100,8 +100,6 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Outbound.MappingField
                                                                                     StringSplitOptionsFactory
                                                                                                 .Create<TField>(
                                                                                                  context.MappingField))));
-
-            return result;
         }
 
         #endregion
