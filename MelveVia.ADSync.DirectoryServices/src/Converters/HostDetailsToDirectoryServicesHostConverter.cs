@@ -28,7 +28,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
             result.Password = source.Domain?.Password;
             result.Port = source.Port;
             result.User = source.Domain?.User;
-            // The authentication mode is Basic when Domain is null; otherwise the domain's mode is
+            // The authentication mode is Manual when Domain is null; otherwise the domain's mode is
             // converted through ToEnum.
             result.AuthenticationMode = source.Domain == null ? DirectoryServicesAuthenticationMode.Manual : source.Domain.AuthenticationMode.ToEnum<DomainAuthenticationMode, DirectoryServicesAuthenticationMode>();
             result.UseSsl = source.UseSsl;
