@@ -509,9 +509,9 @@ namespace MelveVia.ADSync.DirectoryServices.Services
         {
             // The repository connects at the root of the given base DN, not at the base DN itself,
             // so searches can cover any OU in that domain.
-            var divisionBase = DistinguishedNameHelper.GetRootDn(baseDn);
+            var rootDn = DistinguishedNameHelper.GetRootDn(baseDn);
 
-            this._objectsRepository.Connect(this._mapper.Map<DirectoryServicesHost>(connection), divisionBase);
+            this._objectsRepository.Connect(this._mapper.Map<DirectoryServicesHost>(connection), rootDn);
         }
 
         public IList<IDictionary<string, string[]>> GetMembers(FilterBase filter, string distinguishedName, IEnumerable<string> propertiesToSearch)
