@@ -50,7 +50,7 @@ namespace MelveVia.ADSync.DirectoryServices.Converters.Inbound.MappingField
             // on the rest.
             foreach (var domainController in context.Filter.Domain.GetHostDetails())
             {
-                // Reset per host so the error log reports the SID read for this attempt, or empty
+                // Reset per host so the error log reports the DN read for this attempt, or empty
                 // if the failure came first.
                 var adIdentifier = string.Empty;
                 var password = context.Change.Password;
