@@ -34,7 +34,7 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
                 return await GetPageAsync(type, executionId, resumedPageId);
 
             // The biggest unpaged records that fit sizeBytes (at least one) are stamped with a new page id.
-            var keys = QueueRecordEntityHelper.GetKeysWithinSizeBoundsAsync(
+            var keys = QueueRecordEntityHelper.GetKeysWithinSizeBounds(
                 await _queueRecordRepository.GetRecordSizesAsync(type, executionId), sizeBytes).ToArray();
             var entities = (await _queueRecordRepository.GetAsync(e => keys.Contains(e.Id))).ToArray();
             var pageId = Guid.NewGuid();

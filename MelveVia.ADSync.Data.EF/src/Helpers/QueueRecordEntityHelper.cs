@@ -9,7 +9,7 @@ namespace MelveVia.ADSync.Data.EF.Helpers
         /// Returns the keys of the largest records whose cumulative size stays within sizeBytes,
         /// and always includes the largest record. Empty input yields nothing.
         /// </summary>
-        public static IEnumerable<long> GetKeysWithinSizeBoundsAsync(
+        public static IEnumerable<long> GetKeysWithinSizeBounds(
             IDictionary<long, int> sizes,
             int sizeBytes)
         {
