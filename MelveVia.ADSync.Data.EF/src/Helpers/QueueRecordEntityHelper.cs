@@ -13,7 +13,6 @@ namespace MelveVia.ADSync.Data.EF.Helpers
             IDictionary<long, int> sizes,
             int sizeBytes)
         {
-            int sizeLimit = sizeBytes;
             long count = 0;
             long runningSize = 0;
 
@@ -36,7 +35,7 @@ namespace MelveVia.ADSync.Data.EF.Helpers
                         x.Key
                     };
                 })
-                .Where(t => t.RunningCount == 1 || t.RunningSize <= sizeLimit)
+                .Where(t => t.RunningCount == 1 || t.RunningSize <= sizeBytes)
                 .Select(t => t.Key)
                 .ToList();
 
