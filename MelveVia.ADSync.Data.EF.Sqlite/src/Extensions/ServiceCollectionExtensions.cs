@@ -23,7 +23,7 @@ public static class ServiceCollectionExtensions {
         // Split queries run each included collection as a separate statement, which avoids row
         // multiplication from joins.
         _ = services.AddDbContext<DatabaseContext>(options =>
-            _ = options.UseSqlite(ConnectionFactory.BuildSqliteConnectionString(configuration, dbPath, password), contextOwnsConnection: true, x =>
+            _ = options.UseSqlite(ConnectionFactory.BuildSqliteConnection(configuration, dbPath, password), contextOwnsConnection: true, x =>
                     x.UseQuerySplittingBehavior(QuerySplittingBehavior.SplitQuery)),
                 ServiceLifetime.Scoped);
 
