@@ -38,33 +38,33 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
         public async ValueTask<ChangeEnvelope<T>[]> ProcessOutboundChangesAsync<T>(ChangeEnvelope<T>[] changes, Dictionary<Int32, String[]> changeIdentifiers)
             where T : Enum
         {
-            var isAll = changes.Select(v => v.ObjectIdentifier.Identifier!).ToArray();
+            var identifiers = changes.Select(v => v.ObjectIdentifier.Identifier!).ToArray();
 
             // The category text is the mapped ChangeType name of the field enum, so each enum type
             // keeps its own set of stored hashes.
-            var userNameType = _mapper.Map<ChangeType>(typeof(T)).ToString();
+            var category = _mapper.Map<ChangeType>(typeof(T)).ToString();
 
             // Stored hashes are read only for this category and these identifiers, then kept only
             // where the same object in this batch still carries that field.
-            var fieldChanges = (await _fieldChangedRepository.GetAsync(v => v.Category == userNameType && isAll.Contains(v.Identifier)))
+            var fieldChanges = (await _fieldChangedRepository.GetAsync(v => v.Category == category && identifiers.Contains(v.Identifier)))
                 .AsEnumerable()
                 .Where(v => IsFieldChanged(v, changes))
                 .ToArray();
 
-            var isUser = new List<FieldChangedEntity>();
+            var updatedFieldChanges = new List<FieldChangedEntity>();
 
-            var isUserAdd = new List<FieldChangedEntity>();
+            var addedFieldChanges = new List<FieldChangedEntity>();
 
             foreach (var envelope in changes)
             {
-                ProcessEnvelope(envelope, fieldChanges, isUser, isUserAdd, userNameType, changeIdentifiers);
+                ProcessEnvelope(envelope, fieldChanges, updatedFieldChanges, addedFieldChanges, category, changeIdentifiers);
             }
 
             // New records are added before existing ones are updated; both batches come from the
             // same pass over the envelopes.
-            _ = await _fieldChangedRepository.AddManyAsync(isUserAdd.ToArray());
+            _ = await _fieldChangedRepository.AddManyAsync(addedFieldChanges.ToArray());
 
-            await _fieldChangedRepository.UpdateManyAsync(isUser.ToArray());
+            await _fieldChangedRepository.UpdateManyAsync(updatedFieldChanges.ToArray());
 
             // Objects left with no fields after filtering are not sent on.
             return changes.Where(v => v.Envelopes.Any()).ToArray();
