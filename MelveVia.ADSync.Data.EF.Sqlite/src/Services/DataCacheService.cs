@@ -36,17 +36,17 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
 
         public async Task<TailUpdate[]> CheckoutPreviousTailUpdatesAsync(string clientField, string[] sources)
         {
-            var tailUpdates = await _previousTailUpdateRepository.GetAsync(pt => pt.ClientField == clientField && sources.Contains(pt.Source));
+            var entities = await _previousTailUpdateRepository.GetAsync(pt => pt.ClientField == clientField && sources.Contains(pt.Source));
             // The null-conditional passes a null result through as null, so callers may get null
             // rather than an empty array.
-            var tailUpdatesEntity = tailUpdates?.Select(pt => _mapper.Map<TailUpdate>(pt)).ToArray();
+            var tailUpdates = entities?.Select(pt => _mapper.Map<TailUpdate>(pt)).ToArray();
 
             // The read above and this delete use the same predicate, so every matched record is
             // returned once and then removed. A record added between the two calls can be deleted
             // without having been read.
             await _previousTailUpdateRepository.DeleteAsync(pt => pt.ClientField == clientField && sources.Contains(pt.Source));
 
-            return tailUpdatesEntity;
+            return tailUpdates;
         }
 
         public async Task AddPreviousTailUpdatesAsync(TailUpdate[] tailUpdates)
