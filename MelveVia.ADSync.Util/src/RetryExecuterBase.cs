@@ -14,7 +14,7 @@ namespace MelveVia.ADSync.Util
 		public IRetryExecuterConfiguration _config;
 		public RetryExecuterBase()
 		{
-			_config = new RetryExecuterManualConfiguration(20, 250, 10000);
+			_config = new RetryExecuterManualConfiguration(20, 250, RetryHelper.MAX_SLEEP_TIME);
 		}
 
 		public RetryExecuterBase(IRetryExecuterConfiguration config)

@@ -6,7 +6,7 @@ namespace MelveVia.ADSync.Util
 		/// <summary>
 		/// Values are stored as given, with no range checks; maxSleep defaults to 10000 ms.
 		/// </summary>
-		public RetryExecuterManualConfiguration(int retryCount, int sleepTime, int maxSleep = 10000)
+		public RetryExecuterManualConfiguration(int retryCount, int sleepTime, int maxSleep = RetryHelper.MAX_SLEEP_TIME)
 		{
 			SetRetryCount(retryCount);
 			SetSleepTime(sleepTime);
