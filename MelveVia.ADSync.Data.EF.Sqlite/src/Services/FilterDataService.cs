@@ -25,10 +25,8 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
 
             // Result is keyed by change type, then filter id; change types or filters with no
             // records get no key at all.
-            var filterValuesDictionary = changedIdentifiers.GroupBy(_ => _.ChangeType).ToDictionary(_ => _.Key,
+            return changedIdentifiers.GroupBy(_ => _.ChangeType).ToDictionary(_ => _.Key,
                 _ => _.GroupBy(_ => _.FilterId).ToDictionary(_ => _.Key, _ => _.Select(_ => _.Value).ToArray()));
-            
-            return filterValuesDictionary;
         }
 
         public async Task StoreChangedIdentifiersAsync(IDictionary<ChangeType, Dictionary<int, string[]>> changedIdentifiers)
