@@ -70,7 +70,7 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
             return changes.Where(v => v.Envelopes.Any()).ToArray();
         }
 
-        private void ProcessEnvelope<T>(ChangeEnvelope<T> envelope, FieldChangedEntity[] fieldChanges, List<FieldChangedEntity> list, List<FieldChangedEntity> listAdd, String category, Dictionary<Int32, String[]> changeIdentifiers)
+        private void ProcessEnvelope<T>(ChangeEnvelope<T> envelope, FieldChangedEntity[] fieldChanges, List<FieldChangedEntity> updatedFieldChanges, List<FieldChangedEntity> addedFieldChanges, String category, Dictionary<Int32, String[]> changeIdentifiers)
             where T : Enum
         {
             var includeKeys = new Dictionary<T, ChangeValueEnvelope>();
@@ -85,7 +85,7 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
                 // always goes out and a record is added.
                 if (fieldChange == default)
                 {
-                    listAdd.Add(new FieldChangedEntity
+                    addedFieldChanges.Add(new FieldChangedEntity
                     {
                         Identifier = envelope.ObjectIdentifier.Identifier!,
                         Field = value.Key.ToString(),
@@ -104,7 +104,7 @@ namespace MelveVia.ADSync.Data.EF.Sqlite.Services
                     {
                         fieldChange.Hash = hashString!;
                         fieldChange.Changed = Clock.Now;
-                        list!.Add(fieldChange);
+                        updatedFieldChanges!.Add(fieldChange);
 
                         includeKeys.Add(value.Key, value.Value);
                     }
