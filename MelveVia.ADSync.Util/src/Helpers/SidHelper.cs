@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MelveVia.ADSync.Api.Constants;
 
 namespace MelveVia.ADSync.Util.Helpers
 {
@@ -12,7 +13,7 @@ namespace MelveVia.ADSync.Util.Helpers
 		/// </summary>
 		public static string GetSsidStringFromLdapStringArraySafe(IDictionary<string, string[]> entry)
 		{
-			if (entry == null || !entry.TryGetValue("objectSid", out var values) || values == null
+			if (entry == null || !entry.TryGetValue(Attributes.ObjectSid, out var values) || values == null
 				|| !values.All(value => byte.TryParse(value, out _)))
 			{
 				return null;
