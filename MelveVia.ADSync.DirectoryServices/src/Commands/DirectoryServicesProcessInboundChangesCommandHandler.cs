@@ -43,26 +43,26 @@ namespace MelveVia.ADSync.DirectoryServices.Commands
             try
             {
                 // Mapped once and shared by every step, so all steps match the same object class.
-                ObjectClass filter = _mapper.Map<ObjectClass>(command.Filter);
+                ObjectClass objectClass = _mapper.Map<ObjectClass>(command.Filter);
                 Log.Logger.Debug($"Connecting to host {command.Host.Domain.TargetHostName}");
                 _objectService.Connect(command.Host, command.Filter.Domain.Base);
                 Log.Logger.Debug($"Connected successfully");
 
                 // Rename runs first, on the full change list, before any failure can exist.
-                result.ObjectChangeResults.AddRange(_objectService.RenameObjects(filter, command.Changes, command.Filter));
+                result.ObjectChangeResults.AddRange(_objectService.RenameObjects(objectClass, command.Changes, command.Filter));
                 Log.Logger.Debug($"Rename finished");
                 //move
-                result.ObjectChangeResults.AddRange(_objectService.MoveObjects(filter, GetSafeChanges(command, result), command.Filter));
+                result.ObjectChangeResults.AddRange(_objectService.MoveObjects(objectClass, GetSafeChanges(command, result), command.Filter));
                 Log.Logger.Debug($"Move finished");
                 //mods
-                result.ObjectChangeResults.AddRange(_objectService.AddOrUpdateObjects(filter, GetSafeChanges(command, result), command.Filter, command.MappingFields));
+                result.ObjectChangeResults.AddRange(_objectService.AddOrUpdateObjects(objectClass, GetSafeChanges(command, result), command.Filter, command.MappingFields));
                 Log.Logger.Debug($"Mods finished");
                 //delete
-                result.ObjectChangeResults.AddRange(_objectService.DeleteObjects(filter, GetSafeChanges(command, result), command.Filter));
+                result.ObjectChangeResults.AddRange(_objectService.DeleteObjects(objectClass, GetSafeChanges(command, result), command.Filter));
                 Log.Logger.Debug($"Delete finished");
                 // Return values are read only for objects with no failed step, so a failed object
                 // gets no attribute values.
-                result.ReturnAttributes = _objectService.GetReturnValues(filter, GetSafeChanges(command, result), command.Filter, command.ReturnAttributes);
+                result.ReturnAttributes = _objectService.GetReturnValues(objectClass, GetSafeChanges(command, result), command.Filter, command.ReturnAttributes);
             }
             catch (COMException e)
             {
