@@ -505,13 +505,13 @@ namespace MelveVia.ADSync.DirectoryServices.Services
             return processedChanges;
         }
 
-        public void Connect(HostDetails connection, string baseDn)
+        public void Connect(HostDetails host, string baseDn)
         {
             // The repository connects at the root of the given base DN, not at the base DN itself,
             // so searches can cover any OU in that domain.
             var rootDn = DistinguishedNameHelper.GetRootDn(baseDn);
 
-            this._objectsRepository.Connect(this._mapper.Map<DirectoryServicesHost>(connection), rootDn);
+            this._objectsRepository.Connect(this._mapper.Map<DirectoryServicesHost>(host), rootDn);
         }
 
         public IList<IDictionary<string, string[]>> GetMembers(FilterBase filter, string distinguishedName, IEnumerable<string> propertiesToSearch)
