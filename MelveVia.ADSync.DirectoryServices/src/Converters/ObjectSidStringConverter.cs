@@ -50,13 +50,11 @@ namespace MelveVia.ADSync.DirectoryServices.Converters
                                                        // Sub-authorities are stored little-endian, so each
                                                        // 4-byte block is reversed before the big-endian
                                                        // helper reads it.
-                                                       var subAuthority = ConvertBigEndianByteArrayToInt64(
+                                                       return ConvertBigEndianByteArrayToInt64(
                                                                                                            data.Skip(offset)
                                                                                                                .Take(4)
                                                                                                                .Reverse()
                                                                                                                .ToArray());
-
-                                                       return subAuthority;
                                                    })
                                            .ToArray(); //From IDL for SID: The subauthority count is an 8-bit unsigned integer.SubAuthority[n] is a 32-bit unsigned integer
             //With no subauthorities IdentifierAuthority is the last sid element
