@@ -84,7 +84,7 @@ namespace MelveVia.ADSync.DirectoryServices.Repositories
 
         public void DeleteValues(string valueField, IEnumerable<string> distinguishedNames)
         {
-            // Sends one ModifyRequest per value, all in a single Send call. Each request deletes
+            // Sends one ModifyRequest per entry, all in a single Send call. Each request deletes
             // every value of valueField on that entry.
             Send(
                 distinguishedNames.Select(
