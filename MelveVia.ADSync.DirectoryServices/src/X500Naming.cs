@@ -1,7 +1,7 @@
 namespace MelveVia.ADSync.DirectoryServices
 {
     /// <summary>
-    /// Attribute names used by the object service.
+    /// Attribute names of the directory entries this project reads and writes.
     /// </summary>
     internal static class X500Naming
     {
