@@ -37,9 +37,7 @@ namespace MelveVia.ADSync.Manage.Services
             HttpClient client = this.httpClientFactory.CreateClient();
             Uri certsUrl = new Uri(this.monitorOptions.Value.Manage.CertUrl + @"?serviceName=" + this.monitorOptions.Value.Manage.PrimaryDomain);
             // Throws on a non-success status or malformed JSON; a JSON null body yields null.
-            var certs = await client.GetFromJsonAsync<PublicCertificate[]>(certsUrl);
-
-            return certs;
+            return await client.GetFromJsonAsync<PublicCertificate[]>(certsUrl);
         }
     }
 }
