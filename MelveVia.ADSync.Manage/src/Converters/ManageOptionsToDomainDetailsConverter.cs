@@ -80,7 +80,7 @@ namespace MelveVia.ADSync.Manage.Converters
 
                 // Union removes duplicates by reference equality here, so every created field is
                 // kept; null outbound lists contribute nothing.
-                var memberMappings = System.Array.Empty<MappingFieldBase<GroupField>>()
+                var groupMappings = System.Array.Empty<MappingFieldBase<GroupField>>()
                     .Union(source.Ldap.OutboundGroupAttributes?.Select(x => x.CreateGroupLookupMappingField()) ?? System.Array.Empty<MappingFieldBase<GroupField>>())
                     .Union(source.Ldap.OutboundMemberAttributes?.Select(x => x.CreateMemberLookupMappingField()) ?? System.Array.Empty<MappingFieldBase<GroupField>>())
                     .Union(new[]
@@ -114,7 +114,7 @@ namespace MelveVia.ADSync.Manage.Converters
                         Domain = result,
                         AutoCreatePath = source.Ldap.AutoCreateOrgUnits,
                         IdentifierField = "msDS-ConsistencyGuid",
-                        Fields = memberMappings.ToArray(),
+                        Fields = groupMappings.ToArray(),
                         Filter =
                             source.Ldap.LdapGroupFilter.ReplaceIfNullOrEmpty("(objectCategory=group)"),
                         ChangeCondition =
