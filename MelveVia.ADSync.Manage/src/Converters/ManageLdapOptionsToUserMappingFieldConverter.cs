@@ -10,7 +10,7 @@ using static MelveVia.ADSync.Core.Constants.NomenclatureConstants;
 namespace MelveVia.ADSync.Manage.Converters
 {
     /// <summary>
-    /// Produces the user address list mapping from LDAP attributes, leaving out any attribute whose
+    /// Produces the user Velocity mapping field from LDAP attributes, leaving out any attribute whose
     /// name equals the name constant.
     /// </summary>
     class ManageLdapOptionsToUserMappingFieldConverter : ITypeConverter<ManageLdapOptions, List<MappingFieldBase<UserField>>>
