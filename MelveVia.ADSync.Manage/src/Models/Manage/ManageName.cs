@@ -4,7 +4,7 @@ namespace MelveVia.ADSync.Manage.Models.Manage
     using System;
 
     /// <summary>
-    /// Class defines the format of name value objects in manage WMS files
+    /// Class defines the format of person name objects in manage WMS files
     /// </summary>
     [Serializable()]
     public class ManageName

@@ -4,7 +4,7 @@ namespace MelveVia.ADSync.Manage.Models.Manage
     using System;
 
     /// <summary>
-    /// Class defines the format of name value objects in manage WMS files
+    /// Class defines the format of organization objects in manage WMS files
     /// </summary>
     [Serializable()]
     public class ManageOrganization
@@ -38,7 +38,7 @@ namespace MelveVia.ADSync.Manage.Models.Manage
         public string JobTitle { get; set; }
 
         /// <summary>
-        /// Gets or sets the description value of the name
+        /// Gets or sets the description value of the organization
         /// </summary>
         [System.Xml.Serialization.XmlElement("description")]
         [Encryptable]

@@ -5,7 +5,7 @@ namespace MelveVia.ADSync.Manage.Models.Manage
     using System.Diagnostics.CodeAnalysis;
 
     /// <summary>
-    /// Class defines the format of name value objects in manage WMS files
+    /// Class defines the format of skill objects in manage WMS files
     /// </summary>
     [Serializable()]
     [ExcludeFromCodeCoverage]
