@@ -46,7 +46,7 @@ namespace MelveVia.ADSync.Manage.Converters
         }
 
         /// <summary>
-        /// Members come only from a Members entry whose value is a MemberLookupChangeValue; any
+        /// Members come only from a MemberName entry whose value is a MemberLookupChangeValue; any
         /// other shape yields an empty list.
         /// </summary>
         private IEnumerable<ManageMember> ExtractMembers(ChangeEnvelope<GroupField> envelope)
