@@ -1,5 +1,6 @@
 // Runs three Framework parts the service itself does not call: a processing service under the
-// worker (024), data protection (015) and one-field UI validation (023).
+// worker (MelveVia.Framework.Worker), data protection (MelveVia.Framework.Cryptography.Windows) and
+// one-field UI validation (MelveVia.Framework.Validation).
 using FluentValidation;
 using MelveVia.Framework.Cryptography.Api.Services;
 using MelveVia.Framework.Cryptography.Windows.Extensions;
